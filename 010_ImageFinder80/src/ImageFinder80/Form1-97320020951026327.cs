@@ -1,0 +1,269 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using Peldador.TransApplet80.InputList80;
+
+namespace ImageFinder80
+{
+    public class Thread_IxmeTorSignatureOCR
+    {
+        private readonly Form1 f;
+
+        internal List<Peldador.TransApplet80.ImageSignature80.ImageSignature80> theList;
+
+        public string outputFile;
+
+        public string keyFile;
+
+        private Bitmap bTrain;
+
+        private Bitmap aJpg;
+
+        public Thread_IxmeTorSignatureOCR(Form1 f1)
+        {
+            f = f1;
+        }
+
+        // This method will be called when the thread is started.
+        public void signatureThreadStart(object oNotUsed)
+        {
+            // Returns at once while another run holds the shared flag, so only one folder or
+            // single-image job writes to the output pane at a time.
+            if (f.currentRuningFlag)
+                return;
+            f.currentRuningFlag = true;
+
+            // Exceptions are written to the output pane instead of escaping, since an unhandled
+            // exception on a worker thread ends the process.
+            try
+            {
+                f.bungyVariables.ixmeTorImageFolderSignatureFilter.getLibrary(f.gui.inputListSource.imageAbsoultePath,
+                    outputFile);
+            }
+            catch (Exception e)
+            {
+                f.mainMenuToAPI.appendText(e.ToString());
+            }
+
+            // Cleared after the catch, so a failed run does not leave later runs blocked.
+            f.currentRuningFlag = false;
+            return;
+        }
+
+
+        public void singleStart(object oNotUsed)
+        {
+            if (f.currentRuningFlag)
+                return;
+            f.currentRuningFlag = true;
+            try
+            {
+                bTrain = null;
+                aJpg = null;
+                // A Bitmap loaded from a file keeps that file open until disposed; the copy lets
+                // the file close at the end of the using block while the copy lives on.
+                using (aJpg = new Bitmap(f.textBox1.Text))
+                {
+                    bTrain = new Bitmap(aJpg);
+                }
+                theList = f.bungyVariables.ixmeTorImageSignatureOCRFilter.getImageSignatureList(bTrain);
+                // A null list prints nothing; each signature is printed after its index, as "0",
+                // signature, "1", signature.
+                if (theList != null)
+                {
+                    for (var k = 0; k < theList.Count; k++)
+                    {
+                        f.mainMenuToAPI.appendText(k + "\n");
+                        f.mainMenuToAPI.appendText(theList[k].toString() + "\n");
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                f.currentRuningFlag = false;
+                f.mainMenuToAPI.appendText(e.ToString());
+            }
+
+            f.currentRuningFlag = false;
+            return;
+        }
+    }
+
+    public class Thread_IxmeTorSignature
+    {
+        private readonly Form1 f;
+
+        internal List<Peldador.TransApplet80.ImageSignature80.ImageSignature80> theList;
+
+        public string outputFile;
+
+        public string keyFile;
+
+        private Bitmap bTrain;
+
+        private Bitmap aJpg;
+
+        public Thread_IxmeTorSignature(Form1 f1)
+        {
+            f = f1;
+        }
+
+        // This method will be called when the thread is started.
+        public void signatureThreadStart(object oNotUsed)
+        {
+            // Same single-run guard as the OCR variant; both classes share the one flag on the
+            // form.
+            if (f.currentRuningFlag)
+                return;
+            f.currentRuningFlag = true;
+
+            try
+            {
+                f.bungyVariables.ixmeTorImageFolderSignatureFilter.getLibrary(
+                    f.gui.inputListSource.imageAbsoultePath, outputFile);
+            }
+            catch (Exception e)
+            {
+                f.mainMenuToAPI.appendText(e.ToString());
+            }
+
+            f.currentRuningFlag = false;
+            return;
+        }
+
+
+        // The entry point for the thread.
+        public void singleStart(object oNotUsed)
+        {
+            if (f.currentRuningFlag)
+                return;
+            f.currentRuningFlag = true;
+            try
+            {
+                bTrain = null;
+                aJpg = null;
+                // The copy outlives the using block, which disposes the file-backed bitmap.
+                using (aJpg = new Bitmap(f.textBox1.Text))
+                {
+                    bTrain = new Bitmap(aJpg);
+                }
+
+                // Same flow as the OCR variant, but uses the filter without text recognition.
+                theList = f.bungyVariables.quaneNor.getImageSignatureList(bTrain);
+
+                if (theList != null)
+                {
+                    for (var k = 0; k < theList.Count; k++)
+                    {
+                        f.mainMenuToAPI.appendText(k + "\n");
+                        f.mainMenuToAPI.appendText(theList[k].toString() + "\n");
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                f.currentRuningFlag = false;
+                f.mainMenuToAPI.appendText(e.ToString());
+            }
+
+            f.currentRuningFlag = false;
+            return;
+        }
+    }
+
+    internal class GUI
+    {
+        protected Form1 f;
+
+        internal InputList inputListSource;
+
+        public GUI(Form1 f1)
+        {
+            f = f1;
+        }
+
+        public bool Button_Source()
+        {
+            return button_Source();
+        }
+
+        internal bool button_Source()
+        {
+            try
+            {
+                var result = f.folderBrowserDialog1.ShowDialog();
+                // A cancelled dialog returns false and leaves the text box and the current source
+                // as they were.
+                if (result != DialogResult.OK)
+                {
+                    return false;
+                }
+
+                var cDir = f.folderBrowserDialog1.SelectedPath;
+                f.textBox1.Text = cDir;
+
+                return searachSource2(cDir);
+            }
+            catch (Exception e)
+            {
+                f.appendText(e + "\n");
+                return false;
+            }
+        }
+
+        private bool searachSource2(string cDir)
+        {
+            try
+            {
+                f.inputModuleSource.setSubDirList(cDir);
+
+
+                inputListSource = f.inputModuleSource.getList();
+                f.guiSearch.setInput(f.inputModuleSource.getList());
+                var status = f.guiSearch.getStatus();
+                // A failed status stops here, before the search lists are set.
+                if (status == false)
+                {
+                    f.h80.appendText("Data Source fails!\n");
+                    return false;
+                }
+
+                f.guiSearch.setLists();
+            }
+            catch (Exception e)
+            {
+                f.h80.appendText(e + "\n");
+                return false;
+            }
+
+            // The result of moving to the first entry becomes the result of the whole source
+            // change.
+            return f.guiSearch.Button_First(false);
+        }
+
+        internal bool button_Source(string cDir)
+        {
+            try
+            {
+                // Overload for a folder given without the dialog; a missing folder is reported and
+                // changes nothing.
+                if (Directory.Exists(cDir) != true)
+                {
+                    f.appendText("Invalid Folder!\n");
+                    return false;
+                }
+
+                f.textBox2.Text = cDir;
+
+                return searachSource2(cDir);
+            }
+            catch (Exception e)
+            {
+                f.appendText(e + "\n");
+                return false;
+            }
+        }
+    }
+}
