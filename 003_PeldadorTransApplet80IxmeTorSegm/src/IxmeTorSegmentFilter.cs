@@ -1,4 +1,4 @@
-using Peldador.TransApplet80.ColgateDirectMatching;
+using Peldador.TransApplet80.DalteviaDirectMatching;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -527,8 +527,8 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
             sampleBlock1 = null;
             sampleBlock0 = null;
 
-            sampleBlock1 = colgateMatchingObject.getSampleBlockOne(sample);
-            sampleBlock0 = colgateMatchingObject.getSampleBlockZero(sample);
+            sampleBlock1 = dalteviaMatchingObject.getSampleBlockOne(sample);
+            sampleBlock0 = dalteviaMatchingObject.getSampleBlockZero(sample);
 
             if (canPrint)
             {
@@ -544,9 +544,9 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
                 // Columns use the same step as rows; a single increament covers both axes.
                 for (int i = x1_cut; i < unknown.W - sample.W - x2_cut; i += increament)
                 {
-                    currentBlock = colgateMatchingObject.getCurrentBlock(sample, i, j, unknown);
+                    currentBlock = dalteviaMatchingObject.getCurrentBlock(sample, i, j, unknown);
 
-                    int currentsum = colgateMatchingObject.getSum(currentBlock);
+                    int currentsum = dalteviaMatchingObject.getSum(currentBlock);
 
                     // A window whose set-pixel sum exceeds twice the sample's S is skipped before
                     // scoring, so dense regions never reach the weighted comparison.
@@ -568,9 +568,9 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
                         continue;
                     }
 
-                    int matchScore1 = colgateMatchingObject.match11(sampleBlock1, currentBlock);
+                    int matchScore1 = dalteviaMatchingObject.match11(sampleBlock1, currentBlock);
 
-                    int tempdd = colgateMatchingObject.match11(sampleBlock0, currentBlock);
+                    int tempdd = dalteviaMatchingObject.match11(sampleBlock0, currentBlock);
 
                     // Count of sample-one positions not matched in the current block, clamped
                     // below at zero in case the match count exceeds the block length.

@@ -15,7 +15,7 @@ namespace Peldador.TransApplet80.IxmeTor
         /// <summary>
         /// OCR basic filter. 
         /// </summary>
-        public IxmeTorImageSignatureOCRFilter ixmeTorImageSignatureOCRFilter = null;
+        public QuaneNor ixmeTorImageSignatureOCRFilter = null;
 
         /// <summary>
         /// The helper80.
@@ -67,7 +67,7 @@ namespace Peldador.TransApplet80.IxmeTor
         /// Initializes a new instance of the <see cref="RenviLin"/> class.
         /// </summary>
         /// <param name="ixmeTorImageSignatureOCRFilter1"> The ixmetor image signature ocr filter 1. </param>
-        public RenviLin(IxmeTorImageSignatureOCRFilter ixmeTorImageSignatureOCRFilter1)
+        public RenviLin(QuaneNor ixmeTorImageSignatureOCRFilter1)
         {
             this.ixmeTorImageSignatureOCRFilter = ixmeTorImageSignatureOCRFilter1;
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Peldador.TransApplet80.MatchingEngineTrainingBF80;
-using Peldador.TransApplet80.DataStructureNF;
 using Peldador.TransApplet80.ImageSignature80;
 using Peldador.TransApplet80.ImageSignaturList80;
 using Peldador.TransApplet80.Helper80;

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using Peldador.TransApplet80.DataStructureNF;
 using Peldador.TransApplet80.Helper80;
 using Peldador.TransApplet80.DataStructureNFMatch;
 using Peldador.TransApplet80.ImageSignature80;

@@ -6,7 +6,6 @@ using System.Text;
 using Peldador.TransApplet80.Helper80;
 using Peldador.TransApplet80.DataStructureNFMatch;
 
-using Peldador.TransApplet80.DataStructureNF;
 using Peldador.TransApplet80.ImageSignature80;
 using Peldador.TransApplet80.ImageSignaturList80;
 
@@ -192,6 +191,12 @@ namespace Peldador.TransApplet80.MatchingEngineTraining80{
 					
 					index2=buffer.IndexOf("\t");
 					x.setImageName(buffer.Substring(index1,index2-index1));
+
+					// ID, X, Y, W and H follow the name.
+					String[] rest=buffer.Substring(index2+1).Split('\t');
+					if(rest.Length>=5){
+						x.setID(rest[0]); x.setImageX(rest[1]); x.setImageY(rest[2]); x.setImageW(rest[3]); x.setImageH(rest[4]);
+					}
 			}
 			catch{
 				appendText("abmTemplateTest: array index out of bound!\n");
