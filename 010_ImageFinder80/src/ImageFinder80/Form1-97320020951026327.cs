@@ -39,7 +39,7 @@ namespace ImageFinder80
             // exception on a worker thread ends the process.
             try
             {
-                f.bungyVariables.ixmeTorImageFolderSignatureFilter.getLibrary(f.gui.inputListSource.imageAbsoultePath,
+                f.bungyVariables.renviLin.getLibrary(f.gui.inputList.imageAbsoultePath,
                     outputFile);
             }
             catch (Exception e)
@@ -122,7 +122,7 @@ namespace ImageFinder80
             try
             {
                 f.bungyVariables.ixmeTorImageFolderSignatureFilter.getLibrary(
-                    f.gui.inputListSource.imageAbsoultePath, outputFile);
+                    f.gui.inputList.imageAbsoultePath, outputFile);
             }
             catch (Exception e)
             {

@@ -9,15 +9,10 @@ using LiveVideoInput80;
 using Peldador.TransApplet80.ImageList80;
 using Peldador.TransApplet80.InputList80;
 using Peldador.TransApplet80.Results_1N80;
-using Peldador.TransApplet80.TransAppletParameters80;
 using Peldador.TransApplet80.EntryPoint80;
 
 using Peldador.Chengdu.HarrySegment80;
 
-using Peldador.Counting80;
-using Peldador.ImageLibrary80;
-using Peldador.ImageLibrary80.Batch80;
-using Peldador.ImageLibrary80.SortinEngine80;
 using Peldador.ImagePreProcessings80;
 using Peldador.ImageProcessings80;
 using Peldador.ImageSignatures80.ImageNNSignatureGenerators80;
@@ -772,7 +767,7 @@ namespace ImageFinder80
                 if (iLive == 0)
                 {
                     iLive = (iLive + 1) % 2;
-                    f.button5.Text = "Live Start";
+                    f.button6.Text = "Live Start";
                     f.mainMenuToAPI.lv63.detach();
                 }
             }

@@ -1,5 +1,4 @@
 using System;
-using Peldador.TransApplet80.ImageTargetList80;
 using Peldador.TransApplet80.Results_1N80;
 using Peldador.TransApplet80.ImageSignature80;
 using Peldador.TransApplet80.ImageSignatureFilter80;

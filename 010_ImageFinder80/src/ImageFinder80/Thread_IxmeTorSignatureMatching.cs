@@ -79,12 +79,13 @@ namespace ImageFinder80
             string a1file = f.dataDir + "c1.txt";
             f.mainMenuToAPI.createFileNN(a1string, a1file);
 
-            bool gui_output = f.guiResults_D.outputResults((Results_1N)f.mainMenuToAPI.script.results_1N, f.softwareDir);
+            bool gui_output = f.mainMenuToAPI.outputResults();
             if (!gui_output) {
                 f.h80.appendText("Data Source fails!\n");
                 return;
             }
-            f.guiResults_D.Button_First(false);
+            f.gui.setListsOutput();
+            f.gui.Button_First_Results(false);
             completed = true;
         }
     }
