@@ -11,9 +11,9 @@ namespace Peldador.TransApplet80.ImageSignature80
     /// </summary>
     public class ImageSignature80
     {
-        private readonly int[] attributes;
+        private int[] attributes;
         private string imagePath = "", imageName = "", ID = "", imageX = "0", imageY = "0", imageW = "0", imageH = "0";
-        private readonly string[] keyWords = new string[10];
+        private string[] keyWords = new string[10];
 
         public ImageSignature80(int M)
         {
@@ -26,8 +26,8 @@ namespace Peldador.TransApplet80.ImageSignature80
         internal ImageSignature80 copy()
         {
             ImageSignature80 c = (ImageSignature80)MemberwiseClone();
-            attributes.CopyTo(c.attributes, 0);
-            keyWords.CopyTo(c.keyWords, 0);
+            c.attributes = (int[])attributes.Clone();
+            c.keyWords = (string[])keyWords.Clone();
             return c;
         }
 

@@ -82,23 +82,28 @@ namespace Peldador.NeuralFilters80
                 return null;
             int width, height;
             int[] gray = GrayImage.getGray(b, out width, out height);
-            int step = Math.Max(1, Math.Min(keyW, keyH) / 8);
+            // Searches every place of images shrunk so that the key is about 16 pixels across,
+            // then the best place pixel by pixel around it.
+            int f = Math.Max(1, Math.Min(keyW, keyH) / 16);
+            int sw, sh, skw, skh;
+            int[] small = shrink(gray, width, height, f, out sw, out sh);
+            int[] smallKey = shrink(key, keyW, keyH, f, out skw, out skh);
             Results_1N r = new Results_1N();
             int bestX = 0, bestY = 0, best = -1;
-            for (int y = 0; y + keyH <= height; y += step)
-                for (int x = 0; x + keyW <= width; x += step)
+            for (int y = 0; y + skh <= sh; y++)
+                for (int x = 0; x + skw <= sw; x++)
                 {
-                    int s = score(gray, width, x, y);
+                    int s = score(small, sw, smallKey, skw, skh, x, y);
                     if (roi && s >= threshold)
-                        addRow(r, x, y, s);
-                    if (s > best) { best = s; bestX = x; bestY = y; }
+                        addRow(r, x * f, y * f, s);
+                    if (s > best) { best = s; bestX = x * f; bestY = y * f; }
                 }
-            // Refines the best place pixel by pixel around the coarse one.
             int cx = bestX, cy = bestY;
-            for (int y = Math.Max(0, cy - step); y <= Math.Min(height - keyH, cy + step); y++)
-                for (int x = Math.Max(0, cx - step); x <= Math.Min(width - keyW, cx + step); x++)
+            best = -1;
+            for (int y = Math.Max(0, cy - f); y <= Math.Min(height - keyH, cy + f); y++)
+                for (int x = Math.Max(0, cx - f); x <= Math.Min(width - keyW, cx + f); x++)
                 {
-                    int s = score(gray, width, x, y);
+                    int s = score(gray, width, key, keyW, keyH, x, y);
                     if (s > best) { best = s; bestX = x; bestY = y; }
                 }
             segmentX = bestX; segmentY = bestY; segmentW = keyW; segmentH = keyH;
@@ -108,15 +113,31 @@ namespace Peldador.NeuralFilters80
         }
 
         /// <summary>
+        /// The mean of each f x f block.
+        /// </summary>
+        private static int[] shrink(int[] a, int w, int h, int f, out int sw, out int sh)
+        {
+            sw = w / f;
+            sh = h / f;
+            int[] s = new int[sw * sh];
+            for (int y = 0; y < sh * f; y++)
+                for (int x = 0; x < sw * f; x++)
+                    s[x / f + y / f * sw] += a[x + y * w];
+            for (int k = 0; k < s.Length; k++)
+                s[k] /= f * f;
+            return s;
+        }
+
+        /// <summary>
         /// 100 less the mean brightness difference in percent of 255.
         /// </summary>
-        private int score(int[] gray, int width, int x, int y)
+        private static int score(int[] gray, int width, int[] k, int kw, int kh, int x, int y)
         {
             long dif = 0;
-            for (int j = 0; j < keyH; j++)
-                for (int i = 0; i < keyW; i++)
-                    dif += Math.Abs(gray[x + i + (y + j) * width] - key[i + j * keyW]);
-            return (int)(100 - dif * 100 / (255L * keyW * keyH));
+            for (int j = 0; j < kh; j++)
+                for (int i = 0; i < kw; i++)
+                    dif += Math.Abs(gray[x + i + (y + j) * width] - k[i + j * kw]);
+            return (int)(100 - dif * 100 / (255L * kw * kh));
         }
 
         private void addRow(Results_1N r, int x, int y, int s)
