@@ -36,6 +36,18 @@ namespace ImageFinder80.Tests
             f.gui.Button_Source(new[] { folder }, 0);
         }
 
+        /// <summary>
+        /// A folder of one square picture (big.png) beside a key cropped from it.
+        /// </summary>
+        private void cropSource(int x, int y, int w, int h)
+        {
+            var big = Drawing.square(400, 400, 100, 120, 80);
+            Drawing.save(big, folder, "big.png");
+            Drawing.save(big.Clone(new System.Drawing.Rectangle(x, y, w, h), big.PixelFormat), folder, "key.png");
+            f.gui.Button_Key(Path.Combine(folder, "key.png"));
+            f.gui.Button_Source(new[] { folder }, 0);
+        }
+
         private static void waitFor(Func<bool> done)
         {
             var watch = Stopwatch.StartNew();
@@ -136,11 +148,7 @@ namespace ImageFinder80.Tests
         [Fact]
         public void SmallSegmentFindsTheKeyWindowWithEachFilter()
         {
-            var big = Drawing.square(400, 400, 100, 120, 80);
-            Drawing.save(big, folder, "big.png");
-            Drawing.save(big.Clone(new System.Drawing.Rectangle(100, 120, 80, 80), big.PixelFormat), folder, "key.png");
-            f.gui.Button_Key(Path.Combine(folder, "key.png"));
-            f.gui.Button_Source(new[] { folder }, 0);
+            cropSource(100, 120, 80, 80);
             for (int filter = 0; filter < 3; filter++)
             {
                 f.mainMenuToAPI.script.results_1N = null;
@@ -167,11 +175,7 @@ namespace ImageFinder80.Tests
         [Fact]
         public void NeuralNetFindsACropOfTheSourceAndSearchesTheSource()
         {
-            var big = Drawing.square(400, 400, 100, 120, 80);
-            Drawing.save(big, folder, "big.png");
-            Drawing.save(big.Clone(new System.Drawing.Rectangle(90, 110, 100, 100), big.PixelFormat), folder, "key.png");
-            f.gui.Button_Key(Path.Combine(folder, "key.png"));
-            f.gui.Button_Source(new[] { folder }, 0);
+            cropSource(90, 110, 100, 100);
             f.neuralNetTrain();
             f.neuralNet11(0);
             Assert.Equal("90", f.textBox3.Text);
