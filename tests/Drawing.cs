@@ -9,16 +9,17 @@ namespace ImageFinder80.Tests
     internal static class Drawing
     {
         /// <summary>
-        /// A white picture with a dark square outline, or blank where size is 0.
+        /// A white picture with a square outline, black or of the gray shade given, or blank where
+        /// size is 0.
         /// </summary>
-        internal static Bitmap square(int width, int height, int x, int y, int size, int pen = 6)
+        internal static Bitmap square(int width, int height, int x, int y, int size, int pen = 6, int shade = 0)
         {
             Bitmap b = new Bitmap(width, height);
             using (Graphics g = Graphics.FromImage(b))
             {
                 g.Clear(Color.White);
                 if (size > 0)
-                    using (Pen p = new Pen(Color.Black, pen))
+                    using (Pen p = new Pen(Color.FromArgb(shade, shade, shade), pen))
                         g.DrawRectangle(p, x + pen / 2, y + pen / 2, size - pen, size - pen);
             }
             return b;

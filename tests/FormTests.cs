@@ -1,7 +1,10 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using Peldador.TransApplet80.Results_1N80;
 using Xunit;
 
@@ -16,6 +19,7 @@ namespace ImageFinder80.Tests
     {
         private readonly Form1 f = new Form1();
         private readonly string folder = Drawing.newFolder("source");
+        private readonly Bitmap picture = Drawing.square(400, 300, 100, 120, 80);
 
         public FormTests()
         {
@@ -25,27 +29,24 @@ namespace ImageFinder80.Tests
         private Results_1N results => f.mainMenuToAPI.script.results_1N;
 
         /// <summary>
-        /// A folder of two pictures: a square (a.png) and a blank one (b.png); the key is the
-        /// square picture.
+        /// A folder of two pictures of one square outline, gray in a.png and black in b.png; the
+        /// key is b.png.
         /// </summary>
         private void squareSource()
         {
-            Drawing.save(Drawing.square(400, 400, 100, 120, 80), folder, "a.png");
-            Drawing.save(Drawing.square(400, 400, 0, 0, 0), folder, "b.png");
-            Assert.True(f.gui.Button_Key(Path.Combine(folder, "a.png")));
+            Drawing.save(Drawing.square(400, 300, 100, 120, 80, 6, 70), folder, "a.png");
+            Drawing.save(picture, folder, "b.png");
+            Assert.True(f.gui.Button_Key(Path.Combine(folder, "b.png")));
             f.gui.Button_Source(new[] { folder }, 0);
         }
 
         /// <summary>
-        /// A folder of one square picture (big.png) beside a key cropped from it.
+        /// The same source, with the part x, y, w, h of b.png as the key, saved in another folder.
         /// </summary>
         private void cropSource(int x, int y, int w, int h)
         {
-            var big = Drawing.square(400, 400, 100, 120, 80);
-            Drawing.save(big, folder, "big.png");
-            Drawing.save(big.Clone(new System.Drawing.Rectangle(x, y, w, h), big.PixelFormat), folder, "key.png");
-            f.gui.Button_Key(Path.Combine(folder, "key.png"));
-            f.gui.Button_Source(new[] { folder }, 0);
+            squareSource();
+            f.gui.Button_Key(Drawing.save(picture.Clone(new Rectangle(x, y, w, h), picture.PixelFormat), Drawing.newFolder("key"), "key.png"));
         }
 
         private static void waitFor(Func<bool> done)
@@ -60,9 +61,16 @@ namespace ImageFinder80.Tests
         {
             Assert.NotNull(f.bungyVariables.calsaVo);
             Assert.NotNull(f.bungyVariables.renviLin);
-            Assert.True(f.gui.Button_Key(Drawing.save(Drawing.square(400, 400, 100, 120, 80), folder, "key.png")));
+            Assert.True(f.gui.Button_Key(Drawing.save(picture, folder, "key.png")));
             Assert.Same(f.gui.bTrain, f.pictureBox1.Image);
-            Assert.False(f.gui.Button_Key(Path.Combine(folder, "missing.png")));
+
+            var enter = typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance);
+            f.textBox1.Text = Drawing.save(Drawing.square(200, 100, 0, 0, 0), folder, "typed.png");
+            enter.Invoke(f.textBox1, new object[] { new KeyEventArgs(Keys.Enter) });
+            Assert.Equal(200, f.gui.bTrain.Width);
+            Assert.Same(f.gui.bTrain, f.pictureBox1.Image);
+            f.textBox1.Text = Path.Combine(folder, "missing.png");
+            enter.Invoke(f.textBox1, new object[] { new KeyEventArgs(Keys.Enter) });
             Assert.Equal("Invalid key image !", f.toolStripStatusLabel1.Text);
         }
 
@@ -126,7 +134,7 @@ namespace ImageFinder80.Tests
 
             f.match1N(0);
             Assert.True(results != null && results.getStatus(), f.richTextBox1.Text);
-            Assert.Equal("a.png", results.getImageName(0));
+            Assert.Equal("b.png", results.getImageName(0));
             Assert.NotNull(f.pictureBox3.Image);
 
             f.match1N(1);
@@ -148,34 +156,40 @@ namespace ImageFinder80.Tests
         [Fact]
         public void SmallSegmentFindsTheKeyWindowWithEachFilter()
         {
-            cropSource(100, 120, 80, 80);
+            cropSource(90, 70, 100, 100);
+            f.gui.Button_Next_source();
             for (int filter = 0; filter < 3; filter++)
             {
                 f.mainMenuToAPI.script.results_1N = null;
                 f.smallSegment11(filter);
                 Assert.True(results.getStatus());
-                Assert.Equal("100", results.getX(0));
-                Assert.Equal("120", results.getY(0));
+                Assert.Equal("90", results.getX(0));
+                Assert.Equal("70", results.getY(0));
             }
             f.smallSegment1N();
-            Assert.Equal("big.png", results.getImageName(0));
+            Assert.Equal("b.png", results.getImageName(0));
         }
 
         [Fact]
-        public void HaarSegmentFindsTheKeyInTheSource()
+        public void HaarSegmentFindsTheKeyOnlyInThePictureThatHoldsIt()
         {
-            squareSource();
+            cropSource(96, 116, 88, 88);
             f.haarSegment11();
-            Assert.True(results.getStatus());
-            Assert.StartsWith("a.png_", results.getImageID(0));
+            Assert.False(results.getStatus());
+            Assert.Contains("No Match!", f.richTextBox1.Text);
+            f.gui.Button_Next_source();
+            f.haarSegment11();
+            Assert.Equal(1, results.getNumberOfMatches());
+            Assert.StartsWith("b.png_", results.getImageID(0));
             f.haarSegment1N();
-            Assert.Equal("a.png", results.getImageName(0));
+            Assert.Equal("b.png", results.getImageName(0));
         }
 
         [Fact]
         public void NeuralNetFindsACropOfTheSourceAndSearchesTheSource()
         {
             cropSource(90, 110, 100, 100);
+            f.gui.Button_Next_source();
             f.neuralNetTrain();
             f.neuralNet11(0);
             Assert.Equal("90", f.textBox3.Text);
@@ -183,10 +197,30 @@ namespace ImageFinder80.Tests
             f.neuralNet11(1);
             Assert.True(results.getStatus());
 
-            f.mainMenuToAPI.script.results_1N = null;
+            f.setText("");
             f.neuralNet1N(false);
-            waitFor(() => results != null && results.getStatus());
-            Assert.Equal("big.png", results.getImageName(0));
+            waitFor(() => f.richTextBox1.Text.Contains("First result"));
+            Assert.Equal("b.png", results.getImageName(0));
+        }
+
+        [Fact]
+        public void TrainingReachesTheFiltersThatTheSmallSegmentSearchUses()
+        {
+            cropSource(96, 116, 88, 88);
+            var sigFilter = f.mainMenuToAPI.script.signatureFilter;
+            string a1 = Path.Combine(folder, "a1.txt"), pairs = Path.Combine(folder, "pairs.txt");
+            File.WriteAllText(a1, "2\r\n71\r\n" + sigFilter.getSignature(f.gui.bTrain, folder, "k.png", "k", 0, 0, 0, 0).toString() + "\r\n"
+                + sigFilter.getSignature(f.gui.bSearch, folder, "g.png", "g", 96, 116, 88, 88).toString() + "\r\n");
+            File.WriteAllText(pairs, "1\n0\tk.png\tg.png\n");
+            for (int filter = 1; filter >= 0; filter--)
+            {
+                f.setText("");
+                f.smallSegment11(filter);
+                Assert.Contains("No Match!", f.richTextBox1.Text);
+                Assert.True(f.trainFilter(filter == 1, a1, pairs));
+                f.smallSegment11(filter);
+                Assert.True(results.getStatus(), f.richTextBox1.Text);
+            }
         }
 
         [Fact]

@@ -78,7 +78,7 @@ namespace ImageFinder80.Tests
             var black = new Bitmap(400, 400);
             using (var g = Graphics.FromImage(black)) g.Clear(Color.Black);
             Assert.Equal("100", nf.findMatch11(square, square).getScore(0));
-            Assert.True(int.Parse(nf.findMatch11(square, sign(black, "b.png")).getScore(0)) < 50);
+            Assert.False(nf.findMatch11(square, sign(black, "b.png")).getStatus());
         }
 
         [Fact]

@@ -18,6 +18,10 @@ namespace Peldador.TransApplet80.EntryPoint80
     public class EntryPoint80
     {
         public ImageSignatureFilter signatureFilter = new ImageSignatureFilter();
+
+        /// <summary>
+        /// The neural and bio filters each under two names: trained by the second, matched by the first.
+        /// </summary>
         public NeuralFilter neuralFilter;
         public NeuralFilter neuralFilter2;
         public BioFilter bioFilter;
@@ -46,9 +50,9 @@ namespace Peldador.TransApplet80.EntryPoint80
         public EntryPoint80(RichTextBox r)
         {
             neuralFilter = new NeuralFilter(r);
-            neuralFilter2 = new NeuralFilter(r);
+            neuralFilter2 = neuralFilter;
             bioFilter = new BioFilter(r);
-            bioFilter2 = new BioFilter(r);
+            bioFilter2 = bioFilter;
             unsupervisedFilter = new UnsupervisedFilter(r);
             neuralnet2 = neuralNetFilter;
             input = inputModule;

@@ -33,6 +33,20 @@ namespace Peldador.ImageProcessings80
             return argb;
         }
 
+        /// <summary>
+        /// The summed-area table: entry i + j * (width + 1) is the sum of the values above and to
+        /// the left of pixel (i, j), so that the sum of any rectangle takes four entries.
+        /// </summary>
+        internal static long[] getSums(int[] gray, int width, int height)
+        {
+            int s = width + 1;
+            long[] sums = new long[s * (height + 1)];
+            for (int j = 0; j < height; j++)
+                for (int i = 0; i < width; i++)
+                    sums[i + 1 + (j + 1) * s] = gray[i + j * width] + sums[i + (j + 1) * s] + sums[i + 1 + j * s] - sums[i + j * s];
+            return sums;
+        }
+
         private static Bitmap copy32(Bitmap b)
         {
             Bitmap c = new Bitmap(b.Width, b.Height, PixelFormat.Format32bppArgb);

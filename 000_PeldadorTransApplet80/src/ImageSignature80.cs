@@ -117,20 +117,19 @@ namespace Peldador.ImageSignatures80.ImageNNSignatureGenerators80
         }
 
         /// <summary>
-        /// The mean brightness (0 to 255) of each cell of the region, row by row.
+        /// The mean brightness (0 to 255) of each cell of the region, row by row, from the
+        /// summed-area table of the image (GrayImage.getSums).
         /// </summary>
-        internal int[] getAttributes(int[] gray, int width, int x, int y, int w, int h)
+        internal int[] getAttributes(long[] sums, int width, int x, int y, int w, int h)
         {
+            int s = width + 1;
             int[] a = new int[Grid * Grid];
             for (int cy = 0; cy < Grid; cy++)
                 for (int cx = 0; cx < Grid; cx++)
                 {
                     int x0 = x + cx * w / Grid, x1 = x + System.Math.Max((cx + 1) * w / Grid, cx * w / Grid + 1);
                     int y0 = y + cy * h / Grid, y1 = y + System.Math.Max((cy + 1) * h / Grid, cy * h / Grid + 1);
-                    long sum = 0;
-                    for (int j = y0; j < y1; j++)
-                        for (int i = x0; i < x1; i++)
-                            sum += gray[i + j * width];
+                    long sum = sums[x1 + y1 * s] - sums[x0 + y1 * s] - sums[x1 + y0 * s] + sums[x0 + y0 * s];
                     a[cx + cy * Grid] = (int)(sum / ((x1 - x0) * (y1 - y0)));
                 }
             return a;
@@ -159,6 +158,15 @@ namespace Peldador.TransApplet80.ImageSignatureFilter80
         {
             int width, height;
             int[] gray = GrayImage.getGray(b, out width, out height);
+            return getSignature(GrayImage.getSums(gray, width, height), width, height, path, name, ID, x, y, w, h);
+        }
+
+        /// <summary>
+        /// The same, from the summed-area table of an image, so that one image converted once
+        /// gives the signatures of many regions.
+        /// </summary>
+        internal ImageSignature80 getSignature(long[] sums, int width, int height, string path, string name, string ID, int x, int y, int w, int h)
+        {
             if (w <= 0 || h <= 0)
             {
                 x = 0; y = 0; w = width; h = height;
@@ -168,7 +176,7 @@ namespace Peldador.TransApplet80.ImageSignatureFilter80
             w = System.Math.Min(w, width - x);
             h = System.Math.Min(h, height - y);
 
-            int[] a = generator.getAttributes(gray, width, x, y, w, h);
+            int[] a = generator.getAttributes(sums, width, x, y, w, h);
             ImageSignature80 sig = new ImageSignature80(a.Length);
             for (int k = 0; k < a.Length; k++)
                 sig.setSignature_Element_Index(a[k], k);

@@ -58,12 +58,15 @@ namespace Peldador.NeuralFilters80
         }
 
         /// <summary>
-        /// One row: the score, and the ID, name, path and box of the first signature.
+        /// One row when the score passes the threshold: the score, and the ID, name, path and box
+        /// of the first signature; no row otherwise.
         /// </summary>
         public Results_1N findMatch11(ImageSignature80 s1, ImageSignature80 s2)
         {
             Results_1N r = new Results_1N();
-            addRow(r, s1, score(s1, s2));
+            int s = score(s1, s2);
+            if (s >= threshold)
+                addRow(r, s1, s);
             return r;
         }
 

@@ -36,6 +36,7 @@ namespace ImageFinder80
             button9 = button("Original", 650, 32, (s, e) => gui.Button_OriginalImage());
 
             textBox1 = textBox(10, 66, 390, "");
+            textBox1.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) gui.TextBox_Key(); };
             textBox2 = textBox(410, 66, 390, "");
             textBox3 = textBox(820, 32, 40, "0");
             textBox4 = textBox(865, 32, 40, "0");
