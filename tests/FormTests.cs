@@ -147,6 +147,8 @@ namespace ImageFinder80.Tests
             squareSource();
             f.libraryOfSource(true);
             Assert.Contains("Save templates to file", f.richTextBox1.Text);
+            Assert.False(f.bungyVariables.renviLin.getLibrary(f.gui.inputList.imageAbsoultePath, Path.Combine(folder, "none", "a1.txt")));
+            Assert.DoesNotContain("Save templates to file", f.richTextBox1.Text);
             f.signatureOfKey(false);
             Assert.NotEmpty(f.bungyVariables.thread_IxmeTorSignature.theList);
             f.signatureOfKey(true);

@@ -28,6 +28,7 @@ namespace ImageFinder80.Tests
             Assert.Equal(0, ov.getPercentage(-1, 0, 10, 10, 0, 0, 10, 10));
             Assert.Equal(0, ov.getPercentage(0, 0, 0, 0, 0, 0, 0, 0));
             Assert.Equal(25, ov.getPercentage("0", "0", "20", "20", "0", "0", "10", "10"));
+            Assert.Equal(100, ov.getPercentage(0, 0, 5000, 5000, 0, 0, 5000, 5000));
         }
 
         internal static string writePattern(string name, params string[] lines)

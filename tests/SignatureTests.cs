@@ -85,8 +85,10 @@ namespace ImageFinder80.Tests
         public void TheSignatureLineReadsBackThroughReadSignatures()
         {
             var sig = sign(Drawing.square(400, 400, 100, 120, 80), "a.png");
-            var reader = new ReadSignatures(new Peldador.TransApplet80.Helper80.MessageWindow(null));
+            var box = new RichTextBox();
+            var reader = new ReadSignatures(new Peldador.TransApplet80.Helper80.MessageWindow(box));
             Assert.True(reader.getSWStart(library(sig)));
+            Assert.Contains("N= 1", box.Text);
             var list = reader.getArray();
             list.Reset();
             var back = list.CurrentItem();
@@ -95,6 +97,16 @@ namespace ImageFinder80.Tests
                 Assert.Equal(sig.getSignatureAttributes(k), back.getSignatureAttributes(k));
             Assert.Equal(folder, back.getImagePath());
             Assert.Equal("a.png", back.getImageName());
+
+            string bad = Path.Combine(folder, "bad.txt");
+            File.WriteAllText(bad, "x\r\n71\r\n");
+            Assert.False(new ReadSignatures(new Peldador.TransApplet80.Helper80.MessageWindow(null)).getSWStart(bad));
+
+            string output = Path.Combine(folder, "pairs_out.txt");
+            new ReadSignatures(new Peldador.TransApplet80.Helper80.MessageWindow(null)).start1(library(sig, sig), output);
+            Assert.Contains("Total Number of Matches = 1", File.ReadAllText(output));
+            new ReadSignatures(new Peldador.TransApplet80.Helper80.MessageWindow(null)).start1(Path.Combine(folder, "none.txt"), output);
+            Assert.Empty(File.ReadAllText(output));
         }
 
         [Fact]
@@ -142,6 +154,10 @@ namespace ImageFinder80.Tests
             Assert.True(layer.quickLoad.loadDataStructure());
             Assert.Equal(77, layer.abmtga.getXMax(0));
             Assert.Equal(42, ((DataStructureNFBasicCell)layer.abmtga.getGap(0).getMax()).getDataY()[0]);
+
+            layer.quickLoad.dataDir = Path.Combine(folder, "none") + Path.DirectorySeparatorChar;
+            Assert.True(layer.quickLoad.loadDataStructure());
+            Assert.Equal(0, layer.abmtga.getN());
         }
 
         [Fact]

@@ -192,8 +192,9 @@ namespace Peldador.TransApplet80.IxmeTor
                 sArrayImage.Save(fileName, System.Drawing.Imaging.ImageFormat.Jpeg);
 
                 // The signature is read back from the saved JPEG, so it reflects the compressed
-                // pixels, not sArrayImage.
-                sig2 = sigFilter.getSignature(new Bitmap(fileName), xArray.Length + "", i + "", i + "", 0, 0, 0, 0);
+                // pixels, not sArrayImage; the bitmap read is disposed, which frees the file.
+                using (Bitmap savedImage = new Bitmap(fileName))
+                    sig2 = sigFilter.getSignature(savedImage, xArray.Length + "", i + "", i + "", 0, 0, 0, 0);
 
                 sig2.setImageX(xStart + "");
                 sig2.setImageY(yStart + "");
@@ -242,6 +243,7 @@ namespace Peldador.TransApplet80.IxmeTor
             rectDest = new Rectangle(xStart, yStart, xLength, yLength);
 
             g.DrawImage(bSource, rectSrc, rectDest, GraphicsUnit.Pixel);
+            g.Dispose();
 
             return true;
         }

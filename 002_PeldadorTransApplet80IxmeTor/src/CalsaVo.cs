@@ -178,6 +178,7 @@ namespace Peldador.TransApplet80.IxmeTor
                     System.Threading.Thread.Sleep(500);  // wait here half second
 
                     aJpg = null;
+                    bJpg?.Dispose();
                     bJpg = null;
                     // A Bitmap loaded from a file keeps that file open until it is disposed.
                     // Copying it into bJpg and disposing the original releases the file while the
@@ -269,14 +270,16 @@ namespace Peldador.TransApplet80.IxmeTor
 
                 int thisCode = 0;
 
+                Bitmap bClone = (Bitmap)bSegment.Clone();
                 bool flag = keySignature(
-                        (Bitmap)bSegment.Clone(),
+                        bClone,
                         x,
                         y,
                         w,
                         h,
                         thisCode
                     );
+                bClone.Dispose();
 
                 if (flag == false)
                 {
@@ -308,9 +311,9 @@ namespace Peldador.TransApplet80.IxmeTor
 
                 int percentCut = 60;
 
-                // The returned flag is not checked. results_1N is returned whatever the overlap
-                // pass did.
+                // A failed overlap pass leaves results_1N half rebuilt, so it gives null.
                 flag = getRidOffOverlaps(percentCut);
+                if (flag == false) return null;
 
                 return results_1N;
             }
@@ -353,14 +356,16 @@ namespace Peldador.TransApplet80.IxmeTor
 
                 int thisCode = 0;
 
+                Bitmap bClone = (Bitmap)bSegment.Clone();
                 bool flag = keySignature(
-                        (Bitmap)bSegment.Clone(),
+                        bClone,
                         x,
                         y,
                         w,
                         h,
                         thisCode
                     );
+                bClone.Dispose();
 
                 if (flag == false)
                 {
@@ -390,6 +395,7 @@ namespace Peldador.TransApplet80.IxmeTor
                 int percentCut = 60;
 
                 flag = getRidOffOverlaps(percentCut);
+                if (flag == false) return null;
 
                 return results_1N;
             }

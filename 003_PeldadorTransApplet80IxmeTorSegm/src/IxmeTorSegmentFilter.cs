@@ -537,12 +537,13 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
             }
 
             int numberOfmatches = 0;
-            // The scan runs while the window still fits with the right and bottom cut margins; an
-            // increament of zero or less never advances and the loop does not end.
-            for (int j = y1_cut; j < unknown.H - sample.H - y2_cut; j += increament)
+            // The scan runs while the window still fits with the right and bottom cut margins, the
+            // last fitting place included; an increament of zero or less never advances and the
+            // loop does not end.
+            for (int j = y1_cut; j <= unknown.H - sample.H - y2_cut; j += increament)
             {
                 // Columns use the same step as rows; a single increament covers both axes.
-                for (int i = x1_cut; i < unknown.W - sample.W - x2_cut; i += increament)
+                for (int i = x1_cut; i <= unknown.W - sample.W - x2_cut; i += increament)
                 {
                     currentBlock = dalteviaMatchingObject.getCurrentBlock(sample, i, j, unknown);
 

@@ -92,11 +92,12 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
             int num = 0;
             int ID_pos = 0;
 
-            // Upper bounds are exclusive. With a 200 x 200 image, a 30 x 30 sample and the default
-            // cuts, j runs 24, 26 ... 164 and i runs 4, 6 ... 154.
-            for (int j = y1_cut; j < unknown.H - sample.H - y2_cut; j += increament)
+            // Upper bounds are the last places where the sample still fits. With a 200 x 200
+            // image, a 30 x 30 sample and the default cuts, j runs 24, 26 ... 166 and i runs
+            // 4, 6 ... 160.
+            for (int j = y1_cut; j <= unknown.H - sample.H - y2_cut; j += increament)
             {
-                for (int i = x1_cut; i < unknown.W - sample.W - x2_cut; i += increament) {
+                for (int i = x1_cut; i <= unknown.W - sample.W - x2_cut; i += increament) {
 
                     currentBlock = dalteviaMatchingObject.getCurrentBlock(sample, i, j, unknown);
                     int sumBlock1 = dalteviaMatchingObject.getSum(currentBlock);

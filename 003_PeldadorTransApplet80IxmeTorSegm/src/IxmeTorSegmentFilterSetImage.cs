@@ -57,13 +57,14 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
                 // The copy is made inside using so the file-backed bitmap is disposed right away,
                 // which lets GDI+ release the file.
                 using (aJpg = new Bitmap(fileName)) {
+                    bTrain?.Dispose();
                     bTrain = null;
                     bTrain = new Bitmap(aJpg);
                 }
                 appendText("Display Key Segment:\n " + fileName + "\n");
-                // A failure in this overload only shows up through message, since its return value
-                // is not checked here.
-                setImage(bTrain);
+                // A failure in this overload is reported through message and returned.
+                if (!setImage(bTrain))
+                    return false;
             }
             catch {
                 appendText("Invalid key image !");
@@ -81,8 +82,10 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
         {
             try {
                 ixmeTorFilter.setImage(imageName);
-                if (!ixmeTorFilter.process())
+                if (!ixmeTorFilter.process()) {
+                    appendText("Invalid key image !");
                     return false;
+                }
 
                 theGrayArray = null;
                 theGrayArray = ixmeTorFilter.getPixelArray();
@@ -94,6 +97,7 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
                 getArrayBinary(theGrayArray, W, H);
                 if (canPrint)
                     printArrayBinary(theGrayArray, 200, 200);
+                bPreprocessed?.Dispose();
                 bPreprocessed = ixmeTorFilter.getMiddleImage();
                 // theSum is passed as S but is not computed in this class, so imagePattern.S keeps
                 // whatever theSum holds.

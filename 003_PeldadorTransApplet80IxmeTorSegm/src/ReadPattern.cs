@@ -34,7 +34,7 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
                 return null;
 
             message = "";
-            StreamReader sr = new StreamReader(textFile);
+            using StreamReader sr = new StreamReader(textFile);
             int index, x, y;
             index = 0;
 
@@ -93,7 +93,7 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
                 return null;
 
             message = "";
-            StreamReader sr = new StreamReader(textFile);
+            using StreamReader sr = new StreamReader(textFile);
             int index, x, y;
             index = 0;
             try {

@@ -43,7 +43,7 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
                 return false;
 
             message = "";
-            StreamReader sr = new StreamReader(textFile);
+            using StreamReader sr = new StreamReader(textFile);
             int index, x, y;
             index = 0;
 

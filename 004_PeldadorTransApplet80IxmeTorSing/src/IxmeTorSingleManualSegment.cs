@@ -301,8 +301,8 @@ namespace Peldador.TransApplet80.IxmeTorSingleManualSegment
 
             bCropped = null;
             bCropped = new Bitmap(xLength, yLength);
-            // g1 is kept in a field and is replaced on every call, and each call creates a new
-            // bCropped.
+            // g1 is kept in a field and is replaced on every call, and disposed once drawn; each
+            // call creates a new bCropped.
             g1 = Graphics.FromImage(bCropped);
 
             if (g1 == null)
@@ -316,6 +316,7 @@ namespace Peldador.TransApplet80.IxmeTorSingleManualSegment
 
             //Draw the piece of the image.
             g1.DrawImage(bKey, DestRect, SrcRect, GraphicsUnit.Pixel);
+            g1.Dispose();
 
             return bCropped;
 

@@ -214,8 +214,8 @@ namespace Peldador.TransApplet80.IxmeTor
 
             bool hasData = this.saveSignature_1_N_Segmented(localList_, bLocalID, bx, by, bw, bh);
 
-            // Return false only when the list is null. An input list with no segments still saves
-            // a file with a count of 0.
+            // Return false when the list is null or the file cannot be written. An input list with
+            // no segments still saves a file with a count of 0.
             if (!hasData) return false;
 
 
@@ -223,7 +223,8 @@ namespace Peldador.TransApplet80.IxmeTor
             // localListLength, which saveSignature_1_N_Segmented has just set to the count of
             // signatures written, not the count of images. Line two is the filter size plus 5, and
             // save adds 2 more. For a filter size of 100 the header reads "N" then "107".
-            save(fileName, localListLength, 5 + this.ixmeTorImageSignatureOCRFilter.sigFilter.getGenerator().getSignatureFilterSize());
+            if (!save(fileName, localListLength, 5 + this.ixmeTorImageSignatureOCRFilter.sigFilter.getGenerator().getSignatureFilterSize()))
+                return false;
 
 
             this.h80.appendText("Save templates to file : " + fileName + "\n");
@@ -303,10 +304,12 @@ namespace Peldador.TransApplet80.IxmeTor
 
                 this.aJpg = null;
                 // The bitmap is copied into bTrain before the using block disposes aJpg, so the
-                // signature filter works on a copy and not on the source image. aJpg is left
-                // disposed after the loop and must not be used.
+                // signature filter works on a copy and not on the source image; the copy of the
+                // image before is disposed first. aJpg is left disposed after the loop and must
+                // not be used.
                 using (this.aJpg = new Bitmap(bTargetPath))
                 {
+                    this.bTrain?.Dispose();
                     this.bTrain = new Bitmap(this.aJpg);
                 }
 
@@ -375,8 +378,8 @@ namespace Peldador.TransApplet80.IxmeTor
             {
 
                 // The second argument false overwrites any existing file. The writer is closed
-                // only on success; if Write throws, the handle is left to the finalizer.
-                System.IO.StreamWriter myFile = new System.IO.StreamWriter(s, false);
+                // when the block is left, also when Write throws.
+                using System.IO.StreamWriter myFile = new System.IO.StreamWriter(s, false);
                 char a = '\r';
                 // Each header line ends with CRLF to match the signature lines appended from sb.
                 string ss = i1 + "" + a + '\n' + (i2 + 2) + a + '\n';

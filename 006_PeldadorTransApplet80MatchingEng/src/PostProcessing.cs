@@ -37,7 +37,7 @@ namespace Peldador.TransApplet80.MatchingEngineTraining80
 		private bool saveSingledataStructureNewLine(DataStructureNF myDataStructure, string fileName, int modifyElement)
 		{
 			try {
-				System.IO.StreamWriter outt = new System.IO.StreamWriter (fileName);
+				using System.IO.StreamWriter outt = new System.IO.StreamWriter (fileName);
 
 				int num = myDataStructure.getN();
 
@@ -75,7 +75,7 @@ namespace Peldador.TransApplet80.MatchingEngineTraining80
 						else {
 							int value;
 							// Needs a row length of at least 2, or reading k + 1 throws and the
-							// file is left incomplete.
+							// file, closed on the way out, is left incomplete.
 							if (modifyElement == 0) {
 								value = dt2[k + 1];
 							}

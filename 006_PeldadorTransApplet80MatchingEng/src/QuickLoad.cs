@@ -50,7 +50,7 @@ internal class QuickLoad {
     internal bool saveSingledataStructureTab(DataStructureNF abmtga, string fileName) {
 		try {
 			
-			System.IO.StreamWriter outt = new System.IO.StreamWriter(fileName);
+			using System.IO.StreamWriter outt = new System.IO.StreamWriter(fileName);
 			
 			int num = abmtga.getSize();
 	
@@ -106,7 +106,7 @@ internal class QuickLoad {
     internal bool saveSingledataStructureNewLine(DataStructureNF myDataStructure, string fileName) {
         try {
 
-            System.IO.StreamWriter outt = new System.IO.StreamWriter(fileName);
+            using System.IO.StreamWriter outt = new System.IO.StreamWriter(fileName);
 
             // Gap count written here is getN, while the tab layout uses getSize.
             int num = myDataStructure.getN();
@@ -161,7 +161,7 @@ internal class QuickLoad {
     internal bool saveDeleteddataStructureNewLine(DataStructureNF myDataStructure, string fileName) {
         try {
 
-            System.IO.StreamWriter outt = new System.IO.StreamWriter(fileName);
+            using System.IO.StreamWriter outt = new System.IO.StreamWriter(fileName);
 
             int num = myDataStructure.getN();
 
@@ -218,12 +218,19 @@ internal class QuickLoad {
     /// share that count and row length.
     /// </summary>
     void init_AdvBatch(string fileName) {
-		System.IO.StreamReader din = new System.IO.StreamReader(fileName);
+		System.IO.StreamReader din = null;
+		try {
+			din = new System.IO.StreamReader(fileName);
+		}
+		catch (Exception e) {
+			p.a.appendText(e.ToString() + "\n");
+		}
 
 		int no = 0;
 		int atest_length_xy = 0;
         try {
-            // A missing or bad header line leaves the value at 0 instead of failing.
+            // A missing file or a missing or bad header line leaves the value at 0 instead of
+            // failing.
             no = int.Parse(din.ReadLine());
         } catch { }
         try {
@@ -236,7 +243,7 @@ internal class QuickLoad {
         p.abmtga_Scaled = new DataStructureNF(no, atest_length_xy, (Peldador.TransApplet80.Helper80.MessageWindow)p.a.msg);
         p.abmtga1_Scaled = new DataStructureNF(no, atest_length_xy, (Peldador.TransApplet80.Helper80.MessageWindow)p.a.msg);
 
-            din.Close();
+            din?.Close();
 	}
 
     /// <summary>
@@ -245,7 +252,7 @@ internal class QuickLoad {
     /// </summary>
     internal bool loadSingledataStructure(DataStructureNF abmtga, string fileName) {
         try {
-            System.IO.StreamReader din = new System.IO.StreamReader(fileName);
+            using System.IO.StreamReader din = new System.IO.StreamReader(fileName);
             int no = 0;
             int atest_length_xy = 0;
             try {

@@ -118,7 +118,7 @@ namespace Peldador.TransApplet80.MatchingEngineTraining80{
 			y=new ImageSignatureList(M);
 		}catch{
 				appendText("Error during read from file\n");
-				return true;
+				return false;
 		}
 
 		return true;
@@ -279,9 +279,16 @@ return flag;
 
 	public void read(){
 		
-		setup();
+		// A file that cannot be opened or a header that cannot be read leaves y null.
+		y=null;
+		if(!setup()){
+			return;
+		}
 
-		readHeader();
+		if(!readHeader()){
+			cleanup();
+			return;
+		}
 
 		appendText("N= " +N +"\nM= " +M +"\n");
 
@@ -295,9 +302,15 @@ return flag;
 
 	public void read1(){
 		
-		setup();
+		y=null;
+		if(!setup()){
+			return;
+		}
 
-		readHeader();
+		if(!readHeader()){
+			cleanup();
+			return;
+		}
 		
 		readArray();
 		
@@ -572,13 +585,21 @@ private void printCompareRecord(ImageSignature80 c1,ImageSignature80 c2){
 public void Compare(){
 		
 		read();
+		if(y==null){
+			return;
+		}
 
 		int i,j,k;
 		int matchCounter=0;
 		ImageSignature80 tempx;
 		
-		// tempList is never filled, so the inner loop runs zero times and k is always 0.
+		// A copy of the list, so the inner walk does not move the outer cursor of y.
 		ImageSignatureList tempList=new ImageSignatureList(y.getM());
+		y.Reset();
+		while(!y.EndOfList()){
+			tempList.InsertAfter(y.CurrentItem());
+			y.Advance();
+		}
 
 		bool flag=false;
 
@@ -654,11 +675,19 @@ public void Compare(){
 public void Compare1(){
 		
 		read1();
+		if(y==null){
+			return;
+		}
 
 		int i,j,k;
 		int matchCounter=0;
 		ImageSignature80 tempx;
 		ImageSignatureList tempList=new ImageSignatureList(y.getM());
+		y.Reset();
+		while(!y.EndOfList()){
+			tempList.InsertAfter(y.CurrentItem());
+			y.Advance();
+		}
 
 		//add error detector:
 		i=0;
@@ -676,9 +705,9 @@ public void Compare1(){
 			while(!tempList.EndOfList()){
 				tempx=tempList.CurrentItem();
 				
-					// Here j must exceed i+1, so the record right after x is skipped, unlike
+					// j >= i+1 makes each pair count once, skipping the record itself, as in
 					// Compare.
-					if(j > (i+1) && compareRecord(x,tempx)){
+					if(j>=(i+1) && compareRecord(x,tempx)){
 						k++;
 						appendText1(tempx.getImagePath()+tempx.getImageName());
 					}
@@ -702,11 +731,19 @@ public void Compare1(){
 public void Compare1_test(){
 		
 		read1();
+		if(y==null){
+			return;
+		}
 
 		int i,j,k;
 		int matchCounter=0;
 		ImageSignature80 tempx;
 		ImageSignatureList tempList=new ImageSignatureList(y.getM());
+		y.Reset();
+		while(!y.EndOfList()){
+			tempList.InsertAfter(y.CurrentItem());
+			y.Advance();
+		}
 
 		//add error detector:
 		i=0;
@@ -773,8 +810,8 @@ public void Compare1_test(){
 		abmf=null;
 		sFileName=null;
 
-		// Must run before y is set to null.
-		y.clearRAM();
+		// Must run before y is set to null; y is already null when nothing was read.
+		y?.clearRAM();
 		y=null;
 
 		sb=null;
@@ -819,6 +856,7 @@ public void Compare1_test(){
 		result=readHeader();
 
 		if(!result){
+			cleanup();
 			return result;
 		}
 
@@ -829,6 +867,7 @@ public void Compare1_test(){
 		}		
 		result = readArray();
 		if(!result){
+			cleanup();
 			return result;
 		}
 		if(canPrint){
@@ -852,8 +891,8 @@ public void Compare1_test(){
 		
 		bool result= getSWRead();
 	
-		// Appends the log into the same builder it came from, so the log text appears twice.
-		appendText(sb.ToString());
+		// Shows the log in the message window, as start does.
+		setText(sb.ToString());
 
 		return result;
 	}

@@ -205,7 +205,8 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
 
                     // sig1 must be set before any matching, because
                     // matchCurrentSegment_NeuralFilter and loopResult both compare against it.
-                    sig1 = sigFilter.getSignature(new Bitmap(fileName), "key", "key", "key", 0, 0, 0, 0);
+                    using (Bitmap savedKey = new Bitmap(fileName))
+                        sig1 = sigFilter.getSignature(savedKey, "key", "key", "key", 0, 0, 0, 0);
                 }
                 else if (mode == 1)
                 {
@@ -281,7 +282,8 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
 
                 // The region count and the index are passed as the signature's identifying
                 // strings.
-                sig2 = sigFilter.getSignature(new Bitmap(file), xArray.Length + "", i + "", i + "", 0, 0, 0, 0);
+                using (Bitmap savedImage = new Bitmap(file))
+                    sig2 = sigFilter.getSignature(savedImage, xArray.Length + "", i + "", i + "", 0, 0, 0, 0);
 
                 if (canPrint)
                 {
@@ -335,6 +337,7 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
             // origin of the new bitmap, so the crop has the same size as the region.
             Rectangle r2 = new Rectangle(xStart, yStart, xLength, yLength);
             g.DrawImage(bSource, r1, r2, GraphicsUnit.Pixel);
+            g.Dispose();
 
             return true;
         }
@@ -576,7 +579,8 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
                     getCurrentImageKey(x, y, w, h, bKey);
                     sArrayImage.Save(fileName, ImageFormat.Jpeg);
 
-                    sig1 = sigFilter.getSignature(new Bitmap(fileName), "key", "key", "key", 0, 0, 0, 0);
+                    using (Bitmap savedKey = new Bitmap(fileName))
+                        sig1 = sigFilter.getSignature(savedKey, "key", "key", "key", 0, 0, 0, 0);
                 }
                 else if (mode == 1)
                 {
@@ -623,6 +627,7 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
             Rectangle r1 = new Rectangle(0, 0, xLength, yLength);
             Rectangle r2 = new Rectangle(xStart, yStart, xLength, yLength);
             g.DrawImage(bKey, r1, r2, GraphicsUnit.Pixel);
+            g.Dispose();
 
             return true;
         }

@@ -358,7 +358,7 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
             // A new bitmap is made on every call and stored in the field, so the bitmap returned
             // earlier is no longer held here.
             bCropped = new Bitmap(xLength, yLength);
-            // The Graphics object is not disposed.
+            // The Graphics object is disposed once drawn.
             g1 = Graphics.FromImage(bCropped);
             if (g1 == null) { appendText("Graphics fails!\n"); return null; }
 
@@ -367,6 +367,7 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
             // Maps source rectangle r2 onto r1 at the same size. Any part of r2 outside bKey stays
             // transparent.
             g1.DrawImage(bKey, r1, r2, GraphicsUnit.Pixel);
+            g1.Dispose();
             return bCropped;
         }
     } // End Of IxmeTorSegment1Layer Class

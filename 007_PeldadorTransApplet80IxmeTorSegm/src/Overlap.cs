@@ -110,9 +110,10 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
 
             if (maxArea == 0) return 0;
 
-            // Uses integer division and returns 0 to 100. When one box contains the other, the
-            // result is the area of the smaller box as a share of the larger.
-            return 100 * vol_overlap / maxArea;
+            // Uses integer division and returns 0 to 100, with the product taken in 64 bits. When
+            // one box contains the other, the result is the area of the smaller box as a share of
+            // the larger.
+            return (Int32)(100L * vol_overlap / maxArea);
         }
 
         public Int32 getPercentage(Int32 xx1, Int32 yy1, Int32 ww1, Int32 hh1,

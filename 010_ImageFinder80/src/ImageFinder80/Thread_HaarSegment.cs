@@ -148,11 +148,12 @@ namespace ImageFinder80
                     if (System.IO.File.Exists(imagePath1))
                     {
 
-                        // The previous b2 is not disposed, and FromFile keeps the file open until
-                        // the image is freed.
+                        // FromFile keeps the file open until the image is freed, so b2 is disposed
+                        // once matched.
                         b2 = (Bitmap)Bitmap.FromFile(imagePath1);
 
                         r80 = smallSegment.match11(b1, b2, imageName1, imageNameDir1, imageName1, f.pictureBox4);
+                        b2.Dispose();
 
                         if (r80 == null)
                         {

@@ -278,11 +278,12 @@ namespace ImageFinder80
                     if (System.IO.File.Exists(imagePath1))
                     {
 
-                        // Each image is loaded fresh into b2; the Bitmap from the previous pass is
-                        // not disposed, and FromFile keeps its file open until the image is freed.
+                        // Each image is loaded fresh into b2; FromFile keeps its file open until the
+                        // image is freed, so b2 is disposed once matched.
                         b2 = (Bitmap)Bitmap.FromFile(imagePath1);
 
                         r80 = f.mainMenuToAPI.script.smallSegment.findmatch11_NeuralFilter_LargeImage(b1, b2, imageName1, imageNameDir1, imageName1, f.pictureBox4);
+                        b2.Dispose();
 
                         if (r80 == null)
                         {
