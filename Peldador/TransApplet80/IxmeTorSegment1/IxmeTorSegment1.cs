@@ -1,635 +1,444 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
-using System.IO;
-using System.Drawing.Imaging;
-using Peldador.TransApplet80.Results_1N80;
-using Peldador.TransApplet80.IxmeTorSingleManualSegment;
-using Peldador.TransApplet80.Helper80;
-using Peldador.TransApplet80.NeuralFilter80;
-using Peldador.TransApplet80.ImageSignature80;
+
+// Peldador Image SignatureFilter
+
 using Peldador.TransApplet80.ImageSignatureFilter80;
-using Peldador.TransApplet80.IxmeTorSegmentFilter;
+
+// Peldador NeuralFilter
+
+using Peldador.TransApplet80.NeuralFilter80;
+
+// Peldador Return 1N Result Set
+
+using Peldador.TransApplet80.Results_1N80;
 
 namespace Peldador.TransApplet80.IxmeTorSegment1
 {
     /// <summary>
-    /// Holds shared state: two separate segmenters, one for the source and one for the key, plus
-    /// the filters and the result set.
+    /// Peldador.IxmeTorSegment1 would allow the system to get the segment images.
+    /// 
+    /// It would capture a specific part of the target image. 
     /// </summary>
-    class IxmeTorSegment1LayerData
+    class IxmeTorSegment1Layer : IxmeTorSegment1LayerLow
     {
-        internal string[] sampleTextFiles = null;
+        /// <summary>
+        /// Holds the results sorted by sortWithKeys while getRidOffOverlaps rebuilds results_1N
+        /// from it; the next call overwrites it.
+        /// </summary>
+        internal Results_1N tempSort = null;
+        /// <summary>
+        /// A later match is dropped when its overlap with a kept match on the same image name is
+        /// above this percentage (strictly greater, so exactly 80 is kept).
+        /// </summary>
+        private Int32 percentCut = 80;
+        private Graphics g1 = null;
+        private Bitmap bCropped = null;
 
-        internal int[] default_X_Array = null;
-        internal int[] default_Y_Array = null;
-        internal int[] default_W_Array = null;
-        internal int[] default_H_Array = null;
+        public IxmeTorSegment1Layer(RichTextBox r, String[] sampleTextFiles1) : base(r, sampleTextFiles1) { }
 
-        internal IxmeTorSingleManualSegment.IxmeTorSingleManualSegment ixmeTorSingleManualSegment_source = null;
-        internal IxmeTorSingleManualSegment.IxmeTorSingleManualSegment ixmeTorSingleManualSegment_key = null;
-        internal bool ixmeTorSingleManualSegment_Initialization = false;
-
-        private RichTextBox richTextBox1 = null;
-        internal bool canPrint = false;
-
-        internal ImageSignatureFilter80.ImageSignatureFilter sigFilter = null;
-
-        internal NeuralFilter nnf = null;
-        internal Results_1N results_1N = null;
-        internal Results_1N temp_1N = null;
-        internal Helper80.Helper80 h80 = null;
-
-        internal Overlap ov = new Overlap();
-
-        internal PictureBox pictureBox1 = null;
-
-        public IxmeTorSegment1LayerData(RichTextBox r, string[] sampleTextFiles1)
+        internal Results_1N match11_pre_made_Key(Bitmap bKey, Bitmap bSource, String ID, String path, String name)
         {
-            richTextBox1 = r;
-            sampleTextFiles = sampleTextFiles1;
+            // Passes a new PictureBox, so the segment signatures are taken with a display target
+            // that is never shown.
+            return match11_pre_made_Key(bKey, bSource, ID, path, name, new PictureBox());
+        }
 
-            h80 = new Helper80.Helper80(richTextBox1);
-
-           ixmeTorSingleManualSegment_source = new IxmeTorSingleManualSegment.IxmeTorSingleManualSegment();
-           ixmeTorSingleManualSegment_key = new IxmeTorSingleManualSegment.IxmeTorSingleManualSegment();
-
-            // Both segmenters load the same sample files. The key segmenter is configured only if
-            // the source one succeeds, and the flag reflects the last step attempted.
-            ixmeTorSingleManualSegment_Initialization = ixmeTorSingleManualSegment_source.setSampleDataStructure(sampleTextFiles1);
-            if (!ixmeTorSingleManualSegment_Initialization)
+        /// <summary>
+        /// Matches the key against every candidate area in xArray and returns the collected
+        /// matches, or null on the first failing step or on an exception.
+        /// </summary>
+        internal Results_1N match11_pre_made_Key(Bitmap bKey, Bitmap bSource, String ID, String path, String name, PictureBox p)
+        {
+            try
             {
-                appendText(ixmeTorSingleManualSegment_source.getMessage());
-            }
-            else
-            {
-                appendText(sampleTextFiles1.Length + " patterns.\n");
+                Boolean flag1 = false;
+                flag1 = (nnf == null);
+                if (flag1) { appendText("0. No NeuralFilter Filter!\n"); return null; }
 
-                // canPrint is always false at this point, so the diagnostic dump never runs during
-                // construction.
-                if (canPrint)
-                {
-                    bool bTemp = ixmeTorSingleManualSegment_source.printSampleDataStructure(0);
-                    appendText(ixmeTorSingleManualSegment_source.getMessage());
-                    appendText("\n");
-                    bTemp = ixmeTorSingleManualSegment_source.printSampleDataStructure(1);
-                    appendText(ixmeTorSingleManualSegment_source.getMessage());
-                }
+                // Must run before the loop, because xArray is read for the loop bound.
+                flag1 = init_IxmeTor_source(bSource);
+                if (!flag1) { appendText("Cannot find a segment in the Source Image!\n"); return null; }
 
-                ixmeTorSingleManualSegment_Initialization = ixmeTorSingleManualSegment_key.setSampleDataStructure(sampleTextFiles1);
-                if (!ixmeTorSingleManualSegment_Initialization)
-                {
-                    appendText(ixmeTorSingleManualSegment_key.getMessage());
-                }
-                else
-                {
-                    appendText(sampleTextFiles1.Length + " patterns.\n");
+                // first time only, key Signature
+                flag1 = keySignature(bKey);
+                if (!flag1) { appendText("2. Key signature Fails!\n"); return null; }
 
-                    if (canPrint)
+                for (Int32 i1 = 0; i1 < xArray.Length; i1 = (i1 + 1))
+                {
+                    // flag1 is already true here, because every failing step before and inside the
+                    // loop returns at once.
+                    if (!flag1) { appendText("3. Loop Initialization Fails!\n"); return null; }
+
+                    flag1 = getCurrentSignaturesLarge(i1, p, bSource);
+                    if (!flag1) { appendText("4. NeuralFilter Signature " + i1 + " of " + xArray.Length + " Fails!\n"); return null; }
+
+                    flag1 = matchCurrentSegment_NeuralFilter(i1);
+                    if (!flag1) { appendText("4. Match segment " + i1 + " Fails!\n"); return null; }
+
+                    // A null or unset temp_1N only skips this area, while the loop goes on to the
+                    // next one.
+                    if (temp_1N == null)
+                    { appendText("Null Results!\n"); }
+                    else
                     {
-                        bool bTemp = ixmeTorSingleManualSegment_key.printSampleDataStructure(0);
-                        appendText(ixmeTorSingleManualSegment_key.getMessage());
-                        appendText("\n");
-                        bTemp = ixmeTorSingleManualSegment_key.printSampleDataStructure(1);
-                        appendText(ixmeTorSingleManualSegment_key.getMessage());
+                        if (temp_1N.getStatus())
+                        {
+                            flag1 = loopResult(i1, ID, path, name);
+                            if (!flag1) { appendText("5. Loop Result Fails!\n"); return null; }
+                        }
                     }
                 }
+
+                // With none or one match there is nothing to compare, so the overlap pass runs
+                // only for two or more.
+                if (results_1N == null) return results_1N;
+                if (results_1N.getNumberOfMatches() == 0) return results_1N;
+                if (results_1N.getNumberOfMatches() == 1) return results_1N;
+                // get rid of nearly entire overlaps
+                flag1 = getRidOffOverlaps();
+
+                return results_1N;
             }
+            catch (Exception f1) { appendText(f1.ToString() + "\n"); return null; }
         }
 
-        public void appendText(string s)
+
+        /// <summary>
+        /// Rebuilds results_1N from the sorted matches. The first sorted entry is always kept, and
+        /// each later entry is kept only if no kept entry with the same image name overlaps it by
+        /// more than percentCut. The sort order therefore decides which of two overlapping matches
+        /// stays.
+        /// </summary>
+        private Boolean getRidOffOverlaps()
         {
-            h80.appendText(s);
+            try
+            {
+                tempSort = null;
+                // Callers run this only with two or more matches, so index 0 below exists.
+                tempSort = results_1N.sortWithKeys();
+                
+                // Replaces the shared results_1N, so any earlier reference to the old set no
+                // longer sees the filtered list.
+                results_1N = null;
+                results_1N = new Results_1N();
+
+                Int32 score = 0;
+
+                results_1N.addScore(tempSort.getScore(0));
+                results_1N.addX(tempSort.getX(0));
+                results_1N.addY(tempSort.getY(0));
+                results_1N.addW(tempSort.getW(0));
+                results_1N.addH(tempSort.getH(0));
+                results_1N.addImageID(tempSort.getImageID(0));
+                results_1N.addImagePath(tempSort.getImagePath(0));
+                results_1N.addImageName(tempSort.getImageName(0));
+                results_1N.addR(tempSort.getR(0));
+
+                // score is 0, so these keys come from entry 0, the same as the fields above.
+                results_1N.addKey0(tempSort.getKey0(score));
+                results_1N.addKey1(tempSort.getKey1(score));
+                results_1N.addKey2(tempSort.getKey2(score));
+                results_1N.addKey3(tempSort.getKey3(score));
+                results_1N.addKey4(tempSort.getKey4(score));
+                results_1N.addKey5(tempSort.getKey5(score));
+                results_1N.addKey6(tempSort.getKey6(score));
+                results_1N.addKey7(tempSort.getKey7(score));
+                results_1N.addKey8(tempSort.getKey8(score));
+                results_1N.addKey9(tempSort.getKey9(score));
+
+                Boolean flagAdd = false;
+
+                // Compares against results_1N as it grows, so each candidate is tested only
+                // against entries already kept, not against entries that were dropped.
+                for (Int32 i1 = 1; i1 < tempSort.getNumberOfMatches(); i1=(i1+1))
+                {
+                    flagAdd = true;
+                    for (Int32 i2 = 0; i2 < results_1N.getNumberOfMatches(); i2=(i2+1))
+                    {
+                        if (canPrint) {
+                            appendText(
+                                tempSort.getImageName(i1) + " " + results_1N.getImageName(i2) + " " +
+                                tempSort.getImageName(i1).Equals(results_1N.getImageName(i2)) + " \n");
+                        }
+                            
+                        // The image name is what decides whether two matches come from the same
+                        // picture; boxes on different names are never compared.
+                        if (tempSort.getImageName(i1).Equals(results_1N.getImageName(i2)))
+                        {
+                            // The overlap area is divided by the larger of the two box areas. For
+                            // example, boxes 0,0,10,10 and 5,0,10,10 overlap by 50 of 100, giving
+                            // 50.
+                            Int32 a1 = ov.getPercentage(
+                                tempSort.getX(i1),
+                                tempSort.getY(i1),
+                                tempSort.getW(i1),
+                                tempSort.getH(i1),
+                                results_1N.getX(i2),
+                                results_1N.getY(i2),
+                                results_1N.getW(i2),
+                                results_1N.getH(i2));
+
+                            // There is no break, so one overlap above the cut is enough to drop
+                            // the entry, and the later comparisons run only for printing.
+                            if (a1 > percentCut) { flagAdd = false; }
+
+                            if (canPrint)
+                            {
+                                appendText(tempSort.getX(i1) + " " + tempSort.getY(i1) + " " + tempSort.getW(i1) + " " + tempSort.getH(i1) + " " +
+                                    results_1N.getX(i2) + " " + results_1N.getY(i2) + " " + results_1N.getW(i2) + " " + results_1N.getH(i2) + " " +
+                                    flagAdd + " " + a1 + "\n");
+                            }
+                        }
+                    }
+
+                    if (flagAdd)
+                    {
+                        results_1N.addScore(tempSort.getScore(i1));
+                        results_1N.addX(tempSort.getX(i1));
+                        results_1N.addY(tempSort.getY(i1));
+                        results_1N.addW(tempSort.getW(i1));
+                        results_1N.addH(tempSort.getH(i1));
+                        results_1N.addImageID(tempSort.getImageID(i1));
+                        results_1N.addImagePath(tempSort.getImagePath(i1));
+                        results_1N.addImageName(tempSort.getImageName(i1));
+                        results_1N.addR(tempSort.getR(i1));
+
+                        results_1N.addKey0(tempSort.getKey0(i1));
+                        results_1N.addKey1(tempSort.getKey1(i1));
+                        results_1N.addKey2(tempSort.getKey2(i1));
+                        results_1N.addKey3(tempSort.getKey3(i1));
+                        results_1N.addKey4(tempSort.getKey4(i1));
+                        results_1N.addKey5(tempSort.getKey5(i1));
+                        results_1N.addKey6(tempSort.getKey6(i1));
+                        results_1N.addKey7(tempSort.getKey7(i1));
+                        results_1N.addKey8(tempSort.getKey8(i1));
+                        results_1N.addKey9(tempSort.getKey9(i1));
+                    }
+                }
+                
+                return true;
+            }
+            catch (Exception e1) { appendText(e1.ToString() + "\n"); return false; }
         }
-    }
-    
+
+        /// <summary>
+        /// Works like match11_pre_made_Key, but first finds a segment in the key and takes the
+        /// signature from only the first key segment.
+        /// </summary>
+        internal Results_1N match11_normal_image_Key(Bitmap bKey, Bitmap bSource, String ID, String path, String name, PictureBox p)
+        {
+            try
+            {
+                Boolean flag1 = false;
+                flag1 = (nnf == null);
+                if (flag1) { appendText("0. No NeuralFilter Filter!\n"); return null; }
+
+                flag1 = init_IxmeTor_source(bSource);
+                if (!flag1) { appendText("Cannot find a segment in the Source Image!\n"); return null; }
+
+                flag1 = init_IxmeTor_Key(bKey);
+                if (!flag1) { appendText("Cannot find a segment in the Key Image!!\n"); return null; }
+
+                // Index 0 is the first segment found by init_IxmeTor_Key.
+                flag1 = keySignature(bKey, xArray_key[0], yArray_key[0], wArray_key[0], hArray_key[0]);
+                if (!flag1) { appendText("2. Key signature Fails!\n"); return null; }
+
+                for (Int32 i1 = 0; i1 < xArray.Length; i1++)
+                {
+                    if (!flag1) { appendText("3. Loop Initialization Fails!\n"); return null; }
+
+                    flag1 = getCurrentSignaturesLarge(i1, p, bSource);
+                    if (!flag1) { appendText("4. NeuralFilter Signature " + i1 + " of " + xArray.Length + " Fails!\n"); return null; }
+
+                    flag1 = matchCurrentSegment_NeuralFilter(i1);
+                    if (!flag1) { appendText("4. Match segment " + i1 + " Fails!\n"); return null; }
+
+                    if (temp_1N == null)
+                    { appendText("Null Results!\n"); }
+                    else
+                    {
+                        if (temp_1N.getStatus())
+                        {
+                            flag1 = loopResult(i1, ID, path, name);
+                            if (!flag1) { appendText("5. Loop Result Fails!\n"); return null; }
+                        }
+                    }
+                }
+
+                if (results_1N == null) return results_1N;
+                if (results_1N.getNumberOfMatches() == 0) return results_1N;
+                if (results_1N.getNumberOfMatches() == 1) return results_1N;
+                // get rid of nearly entire overlaps
+                flag1 = getRidOffOverlaps();
+
+                return results_1N;
+            }
+            catch (Exception e1) { appendText(e1.ToString() + "\n"); return null; }
+        }
+
+        /// <summary>
+        /// Find a single image segment
+        /// </summary>
+        public Bitmap getImageSegment(Bitmap inputImage)
+        {
+            Boolean flag1 = false;
+            flag1 = ixmeTorSingleManualSegment_key.setImage(inputImage);
+            if (!flag1) { appendText(ixmeTorSingleManualSegment_key.getMessage()); return null; }
+            if (canPrint) {
+                flag1 = ixmeTorSingleManualSegment_key.printImagePixelArray();
+                appendText(ixmeTorSingleManualSegment_key.getMessage());
+            }
+            flag1 = ixmeTorSingleManualSegment_key.process();
+            if (!flag1) { appendText(ixmeTorSingleManualSegment_key.getMessage() + "\n"); return null; }
+            appendText(ixmeTorSingleManualSegment_key.getMessage() + "\n");
+
+            // The segmenter reports on a 0 to 200 scale, and this maps it back to pixels. With
+            // Width 400 and getX 50, xx is 50*400/200 = 100. The multiply comes first, so integer
+            // division truncates only once.
+            Int32 xx = ixmeTorSingleManualSegment_key.getX() * inputImage.Width / 200;
+            Int32 yy = ixmeTorSingleManualSegment_key.getY() * inputImage.Height / 200;
+            Int32 ww = ixmeTorSingleManualSegment_key.getW() * inputImage.Width / 200;
+            Int32 hh = ixmeTorSingleManualSegment_key.getH() * inputImage.Height / 200;
+
+            appendText(xx + " " + yy + " " + ww + " " + hh + " \n");
+
+            // On success the cropped key is left in sArrayImage, which is returned.
+            flag1 = getCurrentImageKey(xx, yy, ww, hh, inputImage);
+            if (!flag1) return null;
+            return sArrayImage;
+        }
+
+        public Bitmap getImageSegment(Bitmap inputImage, Int32 x1, Int32 y1, Int32 x2, Int32 y2, Int32 x_increment, Int32 y_increment,
+            Int32 Window_W, Int32 intwindow_H)
+        {
+            Boolean flag1 = false;
+            flag1 = ixmeTorSingleManualSegment_key.setImage(inputImage);
+            if (!flag1) { appendText(ixmeTorSingleManualSegment_key.getMessage()); return null; }
+            if (canPrint)
+            {
+                flag1 = ixmeTorSingleManualSegment_key.printImagePixelArray();
+                appendText(ixmeTorSingleManualSegment_key.getMessage());
+            }
+            // Same as the one-argument form, except that the search window and steps come from the
+            // caller.
+            flag1 = ixmeTorSingleManualSegment_key.process(
+                x1, y1, x2, y2, x_increment, y_increment, Window_W, intwindow_H
+                );
+            if (!flag1) { appendText(ixmeTorSingleManualSegment_key.getMessage() + "\n"); return null; }
+            appendText(ixmeTorSingleManualSegment_key.getMessage() + "\n");
+
+            Int32 xx = ixmeTorSingleManualSegment_key.getX() * inputImage.Width / 200;
+            Int32 yy = ixmeTorSingleManualSegment_key.getY() * inputImage.Height / 200;
+            Int32 ww = ixmeTorSingleManualSegment_key.getW() * inputImage.Width / 200;
+            Int32 hh = ixmeTorSingleManualSegment_key.getH() * inputImage.Height / 200;
+
+            appendText(xx + " " + yy + " " + ww + " " + hh + " \n");
+
+            flag1 = getCurrentImageKey(xx, yy, ww, hh, inputImage);
+            if (!flag1) return null;
+            return sArrayImage;
+        }
+
+        /// <summary>
+        /// Copies the given rectangle of bKey into a new bitmap of xLength by yLength.
+        /// </summary>
+        internal Bitmap getCroppedImage(Int32 xStart, Int32 yStart, Int32 xLength, Int32 yLength, Bitmap bKey)
+        {
+            // No crop if identical
+            if ((xLength == bKey.Width) && (yLength == bKey.Height))
+            {
+                return (Bitmap)bKey.Clone();
+            }
+
+            if (canPrint) { appendText(" " + xStart + "   " + yStart + "   " + xLength + "   " + yLength + "\n"); }
+
+            bCropped = null;
+            // A new bitmap is made on every call and stored in the field, so the bitmap returned
+            // earlier is no longer held here.
+            bCropped = new Bitmap(xLength, yLength);
+            // The Graphics object is disposed once drawn.
+            g1 = Graphics.FromImage(bCropped);
+            if (g1 == null) { appendText("Graphics fails!\n"); return null; }
+
+            Rectangle r1 = new Rectangle(0, 0, xLength, yLength);
+            Rectangle r2 = new Rectangle(xStart, yStart, xLength, yLength);
+            // Maps source rectangle r2 onto r1 at the same size. Any part of r2 outside bKey stays
+            // transparent.
+            g1.DrawImage(bKey, r1, r2, GraphicsUnit.Pixel);
+            g1.Dispose();
+            return bCropped;
+        }
+    } // End Of IxmeTorSegment1Layer Class
+
     /// <summary>
-    /// Segments the source and key images, crops regions, takes signatures through JPEG temp files
-    /// under softwareDir\temp, and accumulates positive neural-filter matches.
+    /// 
+    /// Wrapper interface for the IxmeTorSegment1Layer
+    /// 
     /// </summary>
-    class IxmeTorSegment1LayerLow: IxmeTorSegment1LayerData
+    public class IxmeTorSegment1 : I_IxmeTorSegment1
     {
-        internal string[] sArray;
-
-        internal Bitmap bTemp = null;
-        private List<Rectangle> resultRectangle = null;
-        private List<int> resultScore = null;
-        internal Bitmap sArrayImage = null;
-
-        internal int[] xArray = null;
-        internal int[] yArray = null;
-        internal int[] wArray = null;
-        internal int[] hArray = null;
-
-        internal int[] xArray_key = null;
-        internal int[] yArray_key = null;
-        internal int[] wArray_key = null;
-        internal int[] hArray_key = null;
-
-        internal ImageSignature80.ImageSignature80 sig1 = null;
-        internal ImageSignature80.ImageSignature80 sig2 = null;
+        IxmeTorSegment1Layer hLayer;
 
         /// <summary>
-        /// Temp files are written to a temp folder under the application's start-up directory.
-        /// keySignature checks that this folder exists.
+        /// The four default arrays are stored without copying or checking, so later changes made by
+        /// the caller are seen by the layer.
         /// </summary>
-        internal string softwareDir = Application.StartupPath + '\\';
-
-        internal List<XYScore> tempList = null;
-        internal List<XYScore> tempList_Key = null;
-
-        private int tempFileCount = 0;
-
-        private Graphics g = null;
-
-        public IxmeTorSegment1LayerLow(RichTextBox r, string[] sampleTextFiles1):
-            base(r, sampleTextFiles1)
+        public IxmeTorSegment1(RichTextBox r, String[] sampleTextFiles1, Int32[] default_X_Array, Int32[] default_Y_Array, Int32[] default_W_Array, Int32[] default_H_Array)
         {
+            hLayer = new IxmeTorSegment1Layer(r, sampleTextFiles1);
+            hLayer.default_X_Array = default_X_Array;
+            hLayer.default_Y_Array = default_Y_Array;
+            hLayer.default_W_Array = default_W_Array;
+            hLayer.default_H_Array = default_H_Array;
         }
 
-        internal bool useDefaulArrays_Source()
+        public Results_1N match11_pre_made_Key(Bitmap bKey, Bitmap bSource, String ID, String path, String name)
+        { return hLayer.match11_pre_made_Key(bKey, bSource, ID, path, name); }
+
+        public Results_1N match11_pre_made_Key(Bitmap bKey, Bitmap bSource, String ID, String path, String name, PictureBox p)
+        { return hLayer.match11_pre_made_Key(bKey, bSource, ID, path, name, p); }
+
+        /// <summary>
+        /// set Filter, interface to the main application, pasing by the ImageSignatureFilter object.
+        /// </summary>
+        public Boolean setImageSignatureFilter(ImageSignatureFilter sigF1)
         {
+            // Rejects null, so a filter that was set before stays in place.
+            if (sigF1 == null) return false;
+            hLayer.sigFilter = sigF1;
             return true;
         }
 
         /// <summary>
-        /// Builds sig1 from the whole key image. It returns false, leaving sig1 unchanged, when the
-        /// filter, the temp folder or the image is missing.
+        /// set Filter, interface to the main application, pasing by the NeuralFilter object.
         /// </summary>
-        internal bool keySignature(Bitmap bKey)
+        public Boolean setNeuralFilter(NeuralFilter nnf1)
         {
-            if (sigFilter == null)
-            {
-                appendText("Please set the Signature filter!\n");
-                return false;
-            }
-
-            bTemp = null;
-            string fileName = "";
-            try
-            {
-                int mode = 0;
-
-                // mode is always 0 here, so the file round-trip branch is the one that runs.
-                if (mode == 0)
-                {
-                    fileName = getKeyString();
-
-                    if (!Directory.Exists(softwareDir + "temp\\"))
-                    {
-                        appendText("Folder, " + fileName + " does not exist!\n");
-
-                        return false;
-                    }
-                    if (canPrint) appendText("Save to " + fileName + "\n");
-
-                    if (bKey == null)
-                    {
-                        appendText("Key image is invalid!\n");
-                        return false;
-                    }
-
-                    // This busy-waits until the clock reaches a second with no existing key file,
-                    // so an older key is never overwritten.
-                    while (File.Exists(fileName))
-                    {
-                        fileName = getKeyString();
-                    }
-
-                    // The key is written to disk as JPEG and read back, so the signature is taken
-                    // from the recompressed image, just as source regions are in
-                    // getCurrentSignaturesLarge.
-                    bKey.Save(fileName, ImageFormat.Jpeg);
-
-                    // sig1 must be set before any matching, because
-                    // matchCurrentSegment_NeuralFilter and loopResult both compare against it.
-                    using (Bitmap savedKey = new Bitmap(fileName))
-                        sig1 = sigFilter.getSignature(savedKey, "key", "key", "key", 0, 0, 0, 0);
-                }
-                else if (mode == 1)
-                {
-                    sig1 = sigFilter.getSignature(new Bitmap(bKey), "key", "key", "key", 0, 0, 0, 0);
-                }
-
-                if (canPrint)
-                {
-                    appendText(sig1.toString() + "\n");
-                }
-
-                return true;
-            }
-            catch (Exception e)
-            {
-                appendText(e.ToString() + "\n" + fileName + "\n");
-
-                return false;
-            }
-        }
-
-        private string getKeyString()
-        {
-            // The name only has second resolution, so two keys saved within the same second get
-            // the same name. The caller loops until it finds a name that does not exist.
-            string file = softwareDir + "temp\\key_" + DateTime.Now.Hour + "_" + DateTime.Now.Minute + "_" + DateTime.Now.Second + ".jpg";
-            return file;
-        }
-
-        internal bool loopInit(int i)
-        {
-            // The progress box is cleared every tenth iteration, starting at i = 0, which keeps
-            // the log short.
-            if (i % 10 == 0) h80.setText("");
+            if (nnf1 == null) return false;
+            hLayer.nnf = nnf1;
             return true;
         }
+
+        public Results_1N match11_normal_image_Key(Bitmap bKey, Bitmap bSource, String ID, String path, String name, PictureBox p)
+        { return hLayer.match11_normal_image_Key(bKey, bSource, ID, path, name, p); }
 
         /// <summary>
-        /// Crops region i from bSource, shows it in p, and builds sig2 from it. It returns false on
-        /// any exception, including an index outside the region arrays.
+        /// Find the segment from the Complete Image.
         /// </summary>
-        internal bool getCurrentSignaturesLarge(int i, PictureBox p, Bitmap bSource)
+        public Bitmap getImageSegment(Bitmap inputImage)
+        { return hLayer.getImageSegment(inputImage); }
+
+
+        public Bitmap getImageSegment(Bitmap inputImage, Int32 x1, Int32 y1, Int32 x2, Int32 y2, Int32 x_increment, Int32 y_increment,
+            Int32 Window_W, Int32 intwindow_H)
         {
-            try
-            {
-                sig2 = null;
-                sArrayImage = null;
-
-                int x = xArray[i];
-                int y = yArray[i];
-                int w = wArray[i];
-                int h = hArray[i];
-
-                if (canPrint)
-                {
-                    appendText(" " + x + "   " + y + "   " + w + "   " + h + "\n");
-                }
-
-                getCurrentImage(i, x, y, w, h, bSource);
-                // sArrayImage was cleared above, so a null here means no crop was produced for
-                // index i.
-                if (sArrayImage == null) return false;
-
-
-                p.Image = null;
-                // The picture box gets a clone so that it never shares the bitmap that is saved
-                // and reassigned later.
-                p.Image = (Bitmap)sArrayImage.Clone();
-
-
-                string file = getTempString(i);
-                sArrayImage.Save(file, ImageFormat.Jpeg);
-
-                // The region count and the index are passed as the signature's identifying
-                // strings.
-                using (Bitmap savedImage = new Bitmap(file))
-                    sig2 = sigFilter.getSignature(savedImage, xArray.Length + "", i + "", i + "", 0, 0, 0, 0);
-
-                if (canPrint)
-                {
-                    appendText(sig1.toString() + "\n");
-                    appendText(sig2.toString() + "\n");
-                }
-
-                return true;
-            }
-            catch (Exception e)
-            {
-                appendText(e.ToString() + "\n");
-                return false;
-            }
+            return hLayer.getImageSegment(inputImage, x1, y1, x2, y2, x_increment, y_increment,
+                Window_W, intwindow_H);
         }
 
-        private string getTempString(int i)
-        {
-            // The counter cycles through 1..9 and then 0, so at most ten temp files are reused in
-            // turn. A file written eleven calls earlier is overwritten.
-            tempFileCount = (tempFileCount + 1) % 10;
-            string file = softwareDir + "temp\\temp_" + tempFileCount + ".jpg";
-            return file;
-        }
-
-        private bool getCurrentImage(int index, int xStart, int yStart, int xLength, int yLength, Bitmap bSource)
-        {
-            // A region covering the whole image is cloned instead of redrawn.
-            if (xLength == bSource.Width && yLength == bSource.Height)
-            {
-                sArrayImage = (Bitmap)bSource.Clone();
-                return true;
-            }
-
-            if (canPrint)
-            {
-                appendText(" " + xStart + "   " + yStart + "   " + xLength + "   " + yLength + "\n");
-            }
-
-            sArrayImage = null;
-            sArrayImage = new Bitmap(xLength, yLength);
-            g = Graphics.FromImage(sArrayImage);
-            if (g == null)
-            {
-                appendText("Graphics fails!\n");
-                return false;
-            }
-
-            Rectangle r1 = new Rectangle(0, 0, xLength, yLength);
-            // Source rectangle in bSource pixels. DrawImage copies it one-to-one into r1 at the
-            // origin of the new bitmap, so the crop has the same size as the region.
-            Rectangle r2 = new Rectangle(xStart, yStart, xLength, yLength);
-            g.DrawImage(bSource, r1, r2, GraphicsUnit.Pixel);
-            g.Dispose();
-
-            return true;
-        }
-
-        /// <summary>
-        /// Requires sig1 (from keySignature) and sig2 (from getCurrentSignaturesLarge for the same
-        /// i). The result goes into temp_1N, which loopResult reads.
-        /// </summary>
-        internal bool matchCurrentSegment_NeuralFilter(int i)
-        {
-            nnf.setSignatureType(1);
-            temp_1N = nnf.findMatch11(sig2, sig1);
-
-            return true;
-        }
-
-        internal bool loopResult(int i, string ID, string path, string name)
-        {
-            // The first score from the 1:1 match is parsed as an integer. Int32.Parse throws if
-            // the score is not numeric.
-            int score = Int32.Parse(temp_1N.getScore(0));
-
-            // Only positive scores are recorded. Each add call appends one entry, so all the
-            // parallel result lists keep the same length.
-            if (score > 0)
-            {
-                results_1N.addScore(score + "");
-                results_1N.addX(xArray[i] + "");
-                results_1N.addY(yArray[i] + "");
-                results_1N.addW(wArray[i] + "");
-                results_1N.addH(hArray[i] + "");
-                // Region index i is appended to the image ID to tell apart regions of the same
-                // image.
-                results_1N.addImageID(ID + "_" + i);
-                results_1N.addImagePath(path);
-                results_1N.addImageName(name);
-                results_1N.addR("0");
-                results_1N.addKey0("key0");
-                results_1N.addKey1("key1");
-                results_1N.addKey2("key2");
-                results_1N.addKey3("key3");
-                results_1N.addKey4("key4");
-                results_1N.addKey5("key5");
-                results_1N.addKey6("key6");
-                results_1N.addKey7("key7");
-                results_1N.addKey8("key8");
-                results_1N.addKey9("key9");
-            }
-
-
-            return true;
-        }
-
-        internal bool init_IxmeTor_source(Bitmap bTrain)
-        {
-            // Setting the image and processing it must run in this order. Each step reports
-            // through the segmenter's message, and a failure stops the method before any arrays
-            // are replaced.
-            try
-            {
-                bool bGray = false;
-
-                bGray = ixmeTorSingleManualSegment_source.setImage(bTrain);
-                if (!bGray)
-                {
-                    appendText(ixmeTorSingleManualSegment_source.getMessage());
-                    return false;
-                }
-
-                if (canPrint)
-                {
-                    bGray = ixmeTorSingleManualSegment_source.printImagePixelArray();
-                    appendText(ixmeTorSingleManualSegment_source.getMessage());
-                }
-
-                bGray = ixmeTorSingleManualSegment_source.process();
-                if (!bGray)
-                {
-                    appendText(ixmeTorSingleManualSegment_source.getMessage() + "\n");
-                    return false;
-                }
-
-                appendText(ixmeTorSingleManualSegment_source.getMessage() + "\n");
-
-                tempList = null;
-                tempList = ixmeTorSingleManualSegment_source.getList();
-                // The sort uses XYScore's own ordering, and that ordering decides which ten
-                // segments are kept.
-                tempList.Sort();
-
-                // Only the first ten segments after sorting are used, so every later loop index
-                // must stay below xArray.Length, which is at most 10 and is 0 when segmentation
-                // returns no segments.
-                int xLength = Math.Min(10, tempList.Count);
-                xArray = new int[xLength];
-                yArray = new int[xLength];
-                wArray = new int[xLength];
-                hArray = new int[xLength];
-
-                for (int i = 0; i < xLength; i++)
-                {
-                    // Segment coordinates are on a 200-unit grid and are scaled to source pixels
-                    // here; e.g. x = 50 on a 400-pixel-wide image gives 50 * 400 / 200 = 100.
-                    // Multiplying before dividing keeps precision, and the integer division
-                    // truncates.
-                    xArray[i] = tempList[i].x * bTrain.Width / 200;
-                    yArray[i] = tempList[i].y * bTrain.Height / 200;
-                    wArray[i] = tempList[i].w * bTrain.Width / 200;
-                    hArray[i] = tempList[i].h * bTrain.Height / 200;
-
-                    if (canPrint)
-                    {
-                        appendText(" " + xArray[i] + " " + yArray[i] + " " + wArray[i] + " " + hArray[i] + "\n");
-                    }
-                }
-
-                // A fresh result set is created for each new segmentation, so earlier matches are
-                // discarded.
-                results_1N = null;
-                results_1N = new Results_1N();
-
-                return true;
-            }
-            catch (Exception e)
-            {
-                appendText(e.ToString() + "\n");
-                return false;
-            }
-        }
-
-        internal bool init_IxmeTor_Key(Bitmap bTrain)
-        {
-            try
-            {
-                bool bGray = false;
-
-                bGray = ixmeTorSingleManualSegment_key.setImage(bTrain);
-                if (!bGray)
-                {
-                    appendText(ixmeTorSingleManualSegment_key.getMessage());
-                    return false;
-                }
-
-                if (canPrint)
-                {
-                    bGray = ixmeTorSingleManualSegment_key.printImagePixelArray();
-                    appendText(ixmeTorSingleManualSegment_key.getMessage());
-                }
-
-                bGray = ixmeTorSingleManualSegment_key.process();
-                if (!bGray)
-                {
-                    appendText(ixmeTorSingleManualSegment_key.getMessage() + "\n");
-                    return false;
-                }
-
-                appendText(ixmeTorSingleManualSegment_key.getMessage() + "\n");
-
-                tempList_Key = null;
-                tempList_Key = ixmeTorSingleManualSegment_key.getList();
-                tempList_Key.Sort();
-
-                int xLength = Math.Min(10, tempList_Key.Count);
-                xArray_key = new int[xLength];
-                yArray_key = new int[xLength];
-                wArray_key = new int[xLength];
-                hArray_key = new int[xLength];
-
-                for (int i = 0; i < xLength; i++)
-                {
-                    xArray_key[i] = tempList_Key[i].x * bTrain.Width / 200;
-                    yArray_key[i] = tempList_Key[i].y * bTrain.Height / 200;
-                    wArray_key[i] = tempList_Key[i].w * bTrain.Width / 200;
-                    hArray_key[i] = tempList_Key[i].h * bTrain.Height / 200;
-
-                    if (canPrint)
-                    {
-                        appendText(" " + xArray_key[i] + " " + yArray_key[i] + " " + wArray_key[i] + " " + hArray_key[i] + "\n");
-                    }
-                }
-
-
-                // Key initialisation also resets results_1N. Calling it after
-                // init_IxmeTor_source wipes the source run's results.
-                results_1N = null;
-                results_1N = new Results_1N();
-
-                return true;
-            }
-            catch (Exception e)
-            {
-                appendText(e.ToString() + "\n");
-                return false;
-            }
-        }
-
-        /// <summary>
-        /// Same as the whole-image overload, but takes the signature from the sub-rectangle (x, y,
-        /// w, h) of bKey.
-        /// </summary>
-        internal bool keySignature(Bitmap bKey, int x, int y, int w, int h)
-        {
-            if (sigFilter == null)
-            {
-                appendText("Please set the Signature filter!\n");
-                return false;
-            }
-
-            bTemp = null;
-            string fileName = "";
-            try
-            {
-                int mode = 0;
-
-                if (mode == 0)
-                {
-                    fileName = getKeyString();
-
-                    if (!Directory.Exists(softwareDir + "temp\\"))
-                    {
-                        appendText("Folder, " + fileName + " does not exist!\n");
-                        return false;
-                    }
-                    if (canPrint) appendText("Save to " + fileName + "\n");
-
-                    if (bKey == null)
-                    {
-                        appendText("Key image is invalid!\n");
-                        return false;
-                    }
-
-                    while (File.Exists(fileName))
-                    {
-                        fileName = getKeyString();
-                    }
-
-                    // The key sub-rectangle is cropped into sArrayImage, the same field source
-                    // crops use. Any source crop held there is replaced.
-                    getCurrentImageKey(x, y, w, h, bKey);
-                    sArrayImage.Save(fileName, ImageFormat.Jpeg);
-
-                    using (Bitmap savedKey = new Bitmap(fileName))
-                        sig1 = sigFilter.getSignature(savedKey, "key", "key", "key", 0, 0, 0, 0);
-                }
-                else if (mode == 1)
-                {
-                    sig1 = sigFilter.getSignature(new Bitmap(bKey), "key", "key", "key", x, y, w, h);
-                }
-
-                if (canPrint)
-                {
-                    appendText(sig1.toString() + "\n");
-                }
-
-                return true;
-            }
-            catch (Exception e)
-            {
-                appendText(e.ToString() + "\n" + fileName + "\n");
-
-                return false;
-            }
-        }
-
-        internal bool getCurrentImageKey(int xStart, int yStart, int xLength, int yLength, Bitmap bKey)
-        {
-            if (xLength == bKey.Width && yLength == bKey.Height)
-            {
-                sArrayImage = (Bitmap)bKey.Clone();
-                return true;
-            }
-
-            if (canPrint)
-            {
-                appendText(" " + xStart + "   " + yStart + "   " + xLength + "   " + yLength + "\n");
-            }
-
-            sArrayImage = null;
-            sArrayImage = new Bitmap(xLength, yLength);
-            g = Graphics.FromImage(sArrayImage);
-            if (g == null)
-            {
-                appendText("Graphics fails!\n");
-                return false;
-            }
-
-            Rectangle r1 = new Rectangle(0, 0, xLength, yLength);
-            Rectangle r2 = new Rectangle(xStart, yStart, xLength, yLength);
-            g.DrawImage(bKey, r1, r2, GraphicsUnit.Pixel);
-            g.Dispose();
-
-            return true;
-        }
-    }
+        public Bitmap getCroppedImage(Int32 xStart, Int32 yStart, Int32 xLength, Int32 yLength, Bitmap bKey)
+        {return hLayer.getCroppedImage(xStart, yStart, xLength, yLength, bKey); }
+    } // End Of IxmeTorSegment1 Class
 }
