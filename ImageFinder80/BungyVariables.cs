@@ -121,9 +121,9 @@ namespace ImageFinder80
 
             calsaVo = new CalsaVo(f.richTextBox1);
 
-            calsaVo.setImageSignatureFilter((ImageSignatureFilter)f.mainMenuToAPI.script.signatureFilter);
+            calsaVo.setImageSignatureFilter(f.mainMenuToAPI.script.signatureFilter);
 
-            calsaVo.setNeuralFilter((NeuralFilter)f.mainMenuToAPI.script.neuralFilter);
+            calsaVo.setNeuralFilter(f.mainMenuToAPI.script.neuralFilter);
 
             // This reads through f.bungyVariables and not the field just set, so it depends on
             // this instance being the one the form holds.

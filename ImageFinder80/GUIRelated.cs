@@ -94,7 +94,7 @@ namespace ImageFinder80
         {
             try {
                 bTrain = new Bitmap(fileName);
-                f.pictureBox1.Image = (System.Drawing.Image)bTrain;
+                f.pictureBox1.Image = bTrain;
                 f.textBox1.Text = fileName;
                 f.appendText("Display Key Segment:\n " +fileName+". ["+bTrain.Width+" , "+bTrain.Height+"].\n");
             }
@@ -111,7 +111,7 @@ namespace ImageFinder80
             {
                 string fileName = f.textBox1.Text;
                 bTrain = new Bitmap(fileName);
-                f.pictureBox1.Image = (System.Drawing.Image)bTrain;
+                f.pictureBox1.Image = bTrain;
                 f.textBox1.Text = fileName;
                 f.appendText("Display Key Segment:\n " + fileName + "\n");
             }
@@ -139,7 +139,7 @@ namespace ImageFinder80
             try
             {
                 bTrain = new Bitmap(fileName);
-                f.pictureBox1.Image = (System.Drawing.Image)bTrain;
+                f.pictureBox1.Image = bTrain;
                 f.appendText("Display Key Segment:\n " + fileName + "\n");
             }
             catch
@@ -161,7 +161,7 @@ namespace ImageFinder80
             try
             {
                 bTrain = new Bitmap(fileName);
-                f.pictureBox3.Image = (System.Drawing.Image)bTrain;
+                f.pictureBox3.Image = bTrain;
                 f.textBox1.Text = fileName;
                 setStatus("Display Original: " + fileName + " (" + bTrain.Width + ", " + bTrain.Height + ")");
             }
@@ -183,7 +183,7 @@ namespace ImageFinder80
             try
             {
                 bTrain = new Bitmap(f.textBox1.Text);
-                f.pictureBox1.Image = (System.Drawing.Image)bTrain;
+                f.pictureBox1.Image = bTrain;
                 f.appendText("Display Key Segment:\n " + f.textBox1.Text + "\n");
             }
             catch
@@ -214,7 +214,7 @@ namespace ImageFinder80
                 setStatus("Processing Fails!");
                 return true;
             }
-            f.pictureBox1.Image = (System.Drawing.Image)bInput;
+            f.pictureBox1.Image = bInput;
             setStatus("Display Filtered Image:  (" + bInput.Width + ", " + bInput.Height + ")");
             f.appendText("Display Filtered Image:  (" + bInput.Width + ", " + bInput.Height + ")\n");
             return true;
@@ -676,7 +676,7 @@ namespace ImageFinder80
                 // A new video always starts from frame 0, whatever position the previous video had
                 // reached.
                 videoFilePointer = 0;
-                f.pictureBox2.Image = (System.Drawing.Image)script.aviVideo70.getBitmap(videoFilePointer);
+                f.pictureBox2.Image = script.aviVideo70.getBitmap(videoFilePointer);
             }
             catch (Exception ex)
             {
@@ -901,7 +901,7 @@ namespace ImageFinder80
                     return false;
                 }
                 videoFilePointer = 0;
-                f.pictureBox2.Image = (System.Drawing.Image)script.aviVideo70.getBitmap(videoFilePointer);
+                f.pictureBox2.Image = script.aviVideo70.getBitmap(videoFilePointer);
             }
             catch (Exception ex)
             {
@@ -940,7 +940,7 @@ namespace ImageFinder80
                 // missing or cannot be read, the Bitmap constructor throws, and the catch turns
                 // that into a status message.
                 bSearch = new Bitmap(theAbsoluete.Trim());
-                f.pictureBox2.Image = (System.Drawing.Image)bSearch;
+                f.pictureBox2.Image = bSearch;
             }
             catch
             {
@@ -970,7 +970,7 @@ namespace ImageFinder80
                 // box instead of letting it escape.
                 videoFilePointer = (videoFilePointer + 1) % (int)script.aviVideo70.getNumberOfSeconds();
                 f.setText("Frame " + videoFilePointer + "\n");
-                f.pictureBox2.Image = (System.Drawing.Image)script.aviVideo70.getBitmap(videoFilePointer);
+                f.pictureBox2.Image = script.aviVideo70.getBitmap(videoFilePointer);
             }
             catch (Exception ex)
             {
@@ -1039,7 +1039,7 @@ namespace ImageFinder80
             try
             {
                 bSearch = new Bitmap(theAbsoluete.Trim());
-                f.pictureBox2.Image = (System.Drawing.Image)bSearch;
+                f.pictureBox2.Image = bSearch;
             }
             catch
             {
@@ -1066,7 +1066,7 @@ namespace ImageFinder80
             try
             {
                 bSearch = new Bitmap(theAbsoluete.Trim());
-                f.pictureBox2.Image = (System.Drawing.Image)bSearch;
+                f.pictureBox2.Image = bSearch;
             }
             catch
             {
@@ -1096,7 +1096,7 @@ namespace ImageFinder80
                 if (videoFilePointer < 0)
                     videoFilePointer += (int)script.aviVideo70.getNumberOfSeconds();
                 f.setText("Frame " + videoFilePointer + "\n");
-                f.pictureBox2.Image = (System.Drawing.Image)script.aviVideo70.getBitmap(videoFilePointer);
+                f.pictureBox2.Image = script.aviVideo70.getBitmap(videoFilePointer);
             }
             catch (Exception ex)
             {
@@ -1125,7 +1125,7 @@ namespace ImageFinder80
             try
             {
                 bSearch = new Bitmap(theAbsoluete.Trim());
-                f.pictureBox2.Image = (System.Drawing.Image)bSearch;
+                f.pictureBox2.Image = bSearch;
             }
             catch
             {

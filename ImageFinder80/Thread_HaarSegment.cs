@@ -68,8 +68,8 @@ namespace ImageFinder80
            
          
             
-            smallSegment.setImageSignatureFilter((ImageSignatureFilter)f.mainMenuToAPI.script.signatureFilter);
-            smallSegment.setNeuralFilter((Peldador.TransApplet80.NeuralFilter80.NeuralFilter)f.mainMenuToAPI.script.neuralFilter);
+            smallSegment.setImageSignatureFilter(f.mainMenuToAPI.script.signatureFilter);
+            smallSegment.setNeuralFilter(f.mainMenuToAPI.script.neuralFilter);
 
             f.gui.theAbsoluete.Trim();
             string theName = f.gui.theName;
@@ -120,8 +120,8 @@ namespace ImageFinder80
                 completed = false;
                
 
-                smallSegment.setImageSignatureFilter((ImageSignatureFilter)f.mainMenuToAPI.script.signatureFilter);
-                smallSegment.setNeuralFilter((Peldador.TransApplet80.NeuralFilter80.NeuralFilter)f.mainMenuToAPI.script.neuralFilter);
+                smallSegment.setImageSignatureFilter(f.mainMenuToAPI.script.signatureFilter);
+                smallSegment.setNeuralFilter(f.mainMenuToAPI.script.neuralFilter);
 
                 Results_1N r80 = null;
               

@@ -83,8 +83,8 @@ namespace ImageFinder80
             f.mainMenuToAPI.script.smallSegment.setWindow(b1.Width, b1.Height);
             f.mainMenuToAPI.script.smallSegment.setData(x, y);
 
-            f.mainMenuToAPI.script.smallSegment.setImageSignatureFilter((ImageSignatureFilter)f.mainMenuToAPI.script.signatureFilter);
-            f.mainMenuToAPI.script.smallSegment.setNeuralFilter((Peldador.TransApplet80.NeuralFilter80.NeuralFilter)f.mainMenuToAPI.script.neuralFilter);
+            f.mainMenuToAPI.script.smallSegment.setImageSignatureFilter(f.mainMenuToAPI.script.signatureFilter);
+            f.mainMenuToAPI.script.smallSegment.setNeuralFilter(f.mainMenuToAPI.script.neuralFilter);
 
             // Trim returns a new string that is discarded here, so theAbsoluete itself is left
             // unchanged.
@@ -149,8 +149,8 @@ namespace ImageFinder80
             f.mainMenuToAPI.script.smallSegment.setWindow(b1.Width, b1.Height);
             f.mainMenuToAPI.script.smallSegment.setData(x, y);
 
-            f.mainMenuToAPI.script.smallSegment.setImageSignatureFilter((ImageSignatureFilter)f.mainMenuToAPI.script.signatureFilter);
-            f.mainMenuToAPI.script.smallSegment.setBioFilter((Peldador.TransApplet80.BioFilter80.BioFilter)f.mainMenuToAPI.script.bioFilter);
+            f.mainMenuToAPI.script.smallSegment.setImageSignatureFilter(f.mainMenuToAPI.script.signatureFilter);
+            f.mainMenuToAPI.script.smallSegment.setBioFilter(f.mainMenuToAPI.script.bioFilter);
 
             f.gui.theAbsoluete.Trim();
             string theName = f.gui.theName;
@@ -197,8 +197,8 @@ namespace ImageFinder80
                 f.mainMenuToAPI.script.smallSegment.setWindow(b1.Width, b1.Height);
                 f.mainMenuToAPI.script.smallSegment.setData(x, y);
 
-                f.mainMenuToAPI.script.smallSegment.setImageSignatureFilter((ImageSignatureFilter)f.mainMenuToAPI.script.signatureFilter);
-                f.mainMenuToAPI.script.smallSegment.setUnsupervisedFilter((Peldador.TransApplet80.UnsupervisedFilter80.UnsupervisedFilter)f.mainMenuToAPI.script.unsupervisedFilter);
+                f.mainMenuToAPI.script.smallSegment.setImageSignatureFilter(f.mainMenuToAPI.script.signatureFilter);
+                f.mainMenuToAPI.script.smallSegment.setUnsupervisedFilter(f.mainMenuToAPI.script.unsupervisedFilter);
 
 
                 f.gui.theAbsoluete.Trim();
@@ -250,8 +250,8 @@ namespace ImageFinder80
                 f.mainMenuToAPI.script.smallSegment.setWindow(b1.Width, b1.Height);
                 f.mainMenuToAPI.script.smallSegment.setData(x, y);
 
-                f.mainMenuToAPI.script.smallSegment.setImageSignatureFilter((ImageSignatureFilter)f.mainMenuToAPI.script.signatureFilter);
-                f.mainMenuToAPI.script.smallSegment.setNeuralFilter((Peldador.TransApplet80.NeuralFilter80.NeuralFilter)f.mainMenuToAPI.script.neuralFilter);
+                f.mainMenuToAPI.script.smallSegment.setImageSignatureFilter(f.mainMenuToAPI.script.signatureFilter);
+                f.mainMenuToAPI.script.smallSegment.setNeuralFilter(f.mainMenuToAPI.script.neuralFilter);
 
                 Results_1N r80 = null;
               

@@ -185,7 +185,7 @@ namespace Peldador.TransApplet80.IxmeTor
                     // copy stays in memory.
                     using (aJpg = new Bitmap(s))  //jpg
                     {
-                        bJpg = new Bitmap((Image)aJpg);
+                        bJpg = new Bitmap(aJpg);
                     }
       
                     sig1 = sigFilter.getSignature(bJpg, thePath, theName, theName, 0, 0, 0, 0);

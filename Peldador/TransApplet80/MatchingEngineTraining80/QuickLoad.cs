@@ -237,11 +237,11 @@ internal class QuickLoad {
             atest_length_xy = int.Parse(din.ReadLine());
         } catch { }
 
-        p.abmtga = new DataStructureNF(no, atest_length_xy, (Peldador.TransApplet80.Helper80.MessageWindow)p.a.msg);
-        p.abmtga1 = new DataStructureNF(no, atest_length_xy, (Peldador.TransApplet80.Helper80.MessageWindow)p.a.msg);
+        p.abmtga = new DataStructureNF(no, atest_length_xy, p.a.msg);
+        p.abmtga1 = new DataStructureNF(no, atest_length_xy, p.a.msg);
 
-        p.abmtga_Scaled = new DataStructureNF(no, atest_length_xy, (Peldador.TransApplet80.Helper80.MessageWindow)p.a.msg);
-        p.abmtga1_Scaled = new DataStructureNF(no, atest_length_xy, (Peldador.TransApplet80.Helper80.MessageWindow)p.a.msg);
+        p.abmtga_Scaled = new DataStructureNF(no, atest_length_xy, p.a.msg);
+        p.abmtga1_Scaled = new DataStructureNF(no, atest_length_xy, p.a.msg);
 
             din?.Close();
 	}
