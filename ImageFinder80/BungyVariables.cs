@@ -135,7 +135,6 @@ namespace ImageFinder80
 
             calsaVo.pictureBox1 = f.pictureBox4;
 
-            thread_IxmeTorSignatureMatching = null;
 
             thread_IxmeTorSignatureMatching = new Thread_IxmeTorSignatureMatching(f);
             bInitIxmeTorThreadObject = true;

@@ -43,10 +43,6 @@ namespace ImageFinder80
 				catch
 				{
 					f.mainMenuToAPI.setText("Invalid Training Segment!\n");
-					x = 0;
-					y = 0;
-					w = 0;
-					h = 0;
 					return false;
 				}
 				return f.mainMenuToAPI.script.neuralNetFilter.train(b, x,y,w,h, right.Width, right.Height);
@@ -122,14 +118,11 @@ namespace ImageFinder80
 				// The matcher's result is moved aside, and results_1N is rebuilt entry by entry.
 				// Each entry is stamped with the GUI's current image ID, name and path, and the
 				// matcher's geometry, score and keys are copied unchanged.
-				rTemp = null;
 				rTemp = f.mainMenuToAPI.script.results_1N;
-				f.mainMenuToAPI.script.results_1N = null;
 				f.mainMenuToAPI.script.results_1N = new Results_1N();
 				for (int j=0; j < rTemp.getN(); j++)
 				{	
-					string path_0 = "";
-					path_0 = f.gui.theAbsoluete.Trim();
+					string path_0 = f.gui.theAbsoluete.Trim();
 					string name_0 = f.gui.theName;
 					string path_1 = f.gui.thePath;
 					string imageID_0 = f.gui.theName;

@@ -258,7 +258,6 @@ namespace ImageFinder80
 
                 // Starts an empty collector that addResults fills; if it were not replaced,
                 // matches from an earlier search would be mixed in.
-                f.mainMenuToAPI.script.results_1N = null;
                 f.mainMenuToAPI.script.results_1N = new Results_1N(f.richTextBox1);
 
                 for (int i = 0; i < imageAbsoultePath.Length; i++)

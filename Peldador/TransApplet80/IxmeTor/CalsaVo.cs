@@ -422,7 +422,6 @@ namespace Peldador.TransApplet80.IxmeTor
                 // The sorted copy becomes the source, and results_1N is rebuilt from it in sorted
                 // order.
                 tempSort = results_1N.sortWithKeys();
-                results_1N = null;
                 results_1N = new Results_1N();
 
                 int i = 0;
@@ -517,7 +516,6 @@ namespace Peldador.TransApplet80.IxmeTor
         /// </summary>
         internal bool loopResult()
         {
-            results_1N = null;
             results_1N = new Results_1N();
 
             for (int i = 0; i < temp_1N.getNumberOfMatches(); i++)

@@ -48,9 +48,6 @@ namespace Peldador.TransApplet80.IxmeTor
         {
         }
 
-        #region from QuaneNor
-
-
         /// <summary>
         /// Shows the source, segments it, then crops and signs up to ten regions in sorted order.
         /// Returns null on the first failure, and an empty list when segmentation finds no regions.
@@ -59,7 +56,6 @@ namespace Peldador.TransApplet80.IxmeTor
         {
             // A clone goes to the picture box, so the box and bSource never share one bitmap.
             ph80.setPictureBox((Bitmap) bSource.Clone(), mainPictureBox1);
-            theList = null;
             theList = new List<ImageSignature80.ImageSignature80>();
 
             // Fills xArray..hArray, which the loop below indexes by segment number.
@@ -89,8 +85,6 @@ namespace Peldador.TransApplet80.IxmeTor
 
 
 
-
-       #region from init_IxmeTor_source
 
         /// <summary>
         /// Runs the segmenter on bTrain and keeps at most ten regions, scaled to pixels of bTrain.
@@ -124,7 +118,6 @@ namespace Peldador.TransApplet80.IxmeTor
 
                 h80.appendText(ixmeTorSingleManualSegment_source.getMessage() + "\n");
 
-                tempList = null;
                 tempList = ixmeTorSingleManualSegment_source.getList();
                 // Uses the ordering of XYScore. Only the first ten after sorting are kept.
                 tempList.Sort();
@@ -228,7 +221,6 @@ namespace Peldador.TransApplet80.IxmeTor
             if (canPrint)
                 h80.appendText(" " + xStart + "   " + yStart + "   " + xLength + "   " + yLength + "\n");
 
-            sArrayImage = null;
             sArrayImage = new Bitmap(xLength, yLength);
 
             g = Graphics.FromImage(sArrayImage);
@@ -237,12 +229,10 @@ namespace Peldador.TransApplet80.IxmeTor
                 h80.appendText("Graphics fails!\n");
                 return false;
             }
-            // Despite the names, rectSrc is where the pixels land in the crop, and rectDest
-            // selects them from bSource. DrawImage takes the destination rectangle first.
-            rectSrc = new Rectangle(0, 0, xLength, yLength);
-            rectDest = new Rectangle(xStart, yStart, xLength, yLength);
+            rectDest = new Rectangle(0, 0, xLength, yLength);
+            rectSrc = new Rectangle(xStart, yStart, xLength, yLength);
 
-            g.DrawImage(bSource, rectSrc, rectDest, GraphicsUnit.Pixel);
+            g.DrawImage(bSource, rectDest, rectSrc, GraphicsUnit.Pixel);
             g.Dispose();
 
             return true;
@@ -257,10 +247,6 @@ namespace Peldador.TransApplet80.IxmeTor
             string tempString = softwareDir + "temp\\" + "temp_" + tempFileCount + ".jpg";
             return tempString;
         }
-        #endregion
-
-
-        #endregion
 
     
 

@@ -121,7 +121,6 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
                 
                 // Replaces the shared results_1N, so any earlier reference to the old set no
                 // longer sees the filtered list.
-                results_1N = null;
                 results_1N = new Results_1N();
 
                 Int32 score = 0;

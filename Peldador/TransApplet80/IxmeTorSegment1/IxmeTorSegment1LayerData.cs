@@ -323,7 +323,6 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
                 appendText(" " + xStart + "   " + yStart + "   " + xLength + "   " + yLength + "\n");
             }
 
-            sArrayImage = null;
             sArrayImage = new Bitmap(xLength, yLength);
             g = Graphics.FromImage(sArrayImage);
             if (g == null)
@@ -422,7 +421,6 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
 
                 appendText(ixmeTorSingleManualSegment_source.getMessage() + "\n");
 
-                tempList = null;
                 tempList = ixmeTorSingleManualSegment_source.getList();
                 // The sort uses XYScore's own ordering, and that ordering decides which ten
                 // segments are kept.
@@ -456,7 +454,6 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
 
                 // A fresh result set is created for each new segmentation, so earlier matches are
                 // discarded.
-                results_1N = null;
                 results_1N = new Results_1N();
 
                 return true;
@@ -496,7 +493,6 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
 
                 appendText(ixmeTorSingleManualSegment_key.getMessage() + "\n");
 
-                tempList_Key = null;
                 tempList_Key = ixmeTorSingleManualSegment_key.getList();
                 tempList_Key.Sort();
 
@@ -522,7 +518,6 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
 
                 // Key initialisation also resets results_1N. Calling it after
                 // init_IxmeTor_source wipes the source run's results.
-                results_1N = null;
                 results_1N = new Results_1N();
 
                 return true;

@@ -409,7 +409,6 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
             {
                 message = "";
                 secondaryscore = 0;
-                xyscoreList = null;
                 xyscoreList = new List<XYScore>();
                 return match11_x_y_w_h_Percent(sampleDataStructure[0], unknownDataStructure,0);
             }
@@ -425,7 +424,6 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
             try
             {
                 message = "";
-                xyscoreList = null;
                 xyscoreList = new List<XYScore>();
                 return match11_Mutiple(sampleDataStructure, unknownDataStructure);
             }
@@ -480,7 +478,6 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
         /// </summary>
         public List<XYScore> match11_Mutiple(PixelDataStructure[] sample, PixelDataStructure unknown)
         {
-            xyscoreListMultiple = null;
             xyscoreListMultiple = new List<XYScore>();
             if (sample == null)
             {

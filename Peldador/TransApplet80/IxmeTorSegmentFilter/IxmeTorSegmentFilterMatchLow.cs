@@ -86,7 +86,6 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
                 appendLine(unknown.W + " " + sample.W);     // to test whether they are equal
             }
 
-            xyscoreList = null;
             xyscoreList = new List<XYScore>();
 
             int num = 0;

@@ -87,7 +87,6 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
                     return false;
                 }
 
-                theGrayArray = null;
                 theGrayArray = ixmeTorFilter.getPixelArray();
                 xGrayArray = ixmeTorFilter.getArrayX();
                 yGrayArray = ixmeTorFilter.getArrayY();
@@ -96,7 +95,7 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
                 // the gray array.
                 getArrayBinary(theGrayArray, W, H);
                 if (canPrint)
-                    printArrayBinary(theGrayArray, 200, 200);
+                    printArrayBinary(theGrayArray, W, H);
                 bPreprocessed?.Dispose();
                 bPreprocessed = ixmeTorFilter.getMiddleImage();
                 // theSum is passed as S but is not computed in this class, so imagePattern.S keeps
@@ -112,7 +111,6 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
 
         void getArrayBinary(int[] aImg, int W, int H)
         {
-            theBinaryArray = null;
             theBinaryArray = new int[aImg.Length];
             for (int i = 0; i < theBinaryArray.Length; i ++) {
                 // A gray value above 48 is a set pixel; 48 itself counts as background. The print

@@ -46,7 +46,6 @@ namespace Peldador.TransApplet80.IxmeTorSingleManualSegment
 
             if (!b_setImage) return false;
 
-            processedImage = null;
             processedImage = ixmeTorSegmentFilter.getProcessedImage();
 
             return b_setImage;
@@ -59,7 +58,6 @@ namespace Peldador.TransApplet80.IxmeTorSingleManualSegment
 
             if (!b_setImage) return false;
 
-            processedImage = null;
             processedImage = ixmeTorSegmentFilter.getProcessedImage();
 
             return b_setImage;

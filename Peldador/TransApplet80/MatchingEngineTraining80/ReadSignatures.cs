@@ -814,7 +814,6 @@ public void Compare1_test(){
 		y?.clearRAM();
 		y=null;
 
-		sb=null;
 		
 		sb=new System.Text.StringBuilder();
 		sb=null;
