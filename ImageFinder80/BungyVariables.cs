@@ -125,9 +125,7 @@ namespace ImageFinder80
 
             calsaVo.setNeuralFilter(f.mainMenuToAPI.script.neuralFilter);
 
-            // This reads through f.bungyVariables and not the field just set, so it depends on
-            // this instance being the one the form holds.
-            calsaVo.setIxmeTorSegment1(f.bungyVariables.ixmeTorSegment1);
+            calsaVo.setIxmeTorSegment1(ixmeTorSegment1);
 
             calsaVo.setA1File(f.dataDir + "a1.txt");
 

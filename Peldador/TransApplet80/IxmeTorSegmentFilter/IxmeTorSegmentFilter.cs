@@ -568,47 +568,48 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
 
                     int matchScore1 = dalteviaMatchingObject.match11(sampleBlock1, currentBlock);
 
-                    int tempdd = dalteviaMatchingObject.match11(sampleBlock0, currentBlock);
+                    int matchScore0 = dalteviaMatchingObject.match11(sampleBlock0, currentBlock);
 
                     // Count of sample-one positions not matched in the current block, clamped
                     // below at zero in case the match count exceeds the block length.
-                    int matchnn1 = sampleBlock1.Length - matchScore1;
+                    int missScore1 = sampleBlock1.Length - matchScore1;
 
-                    if (matchnn1 < 0)
-                        matchnn1 = 0;
+                    if (missScore1 < 0)
+                        missScore1 = 0;
 
                     // Same clamp for the zero block, so the subtraction terms never go negative.
-                    int d00 = sampleBlock0.Length - tempdd;
+                    int missScore0 = sampleBlock0.Length - matchScore0;
 
-                    if (d00 < 0)
-                        d00 = 0;
+                    if (missScore0 < 0)
+                        missScore0 = 0;
 
 
                     // Weighted score: agreement on sample ones and sample zeros adds, while each
                     // kind of disagreement subtracts, each term scaled by the sample's own weight.
                     // The cast truncates toward zero.
-                    int d11c = (int)(sample.weight_sample1_current1 * matchScore1 - sample.weight_sample0_current1 * tempdd - sample.weight_sample1_current0 * matchnn1 + sample.weight_sample0_current0 * d00);
+                    int weightedScore = (int)(sample.weight_sample1_current1 * matchScore1 - sample.weight_sample0_current1 * matchScore0 - sample.weight_sample1_current0 * missScore1 + sample.weight_sample0_current0 * missScore0);
 
-                    // Normalises the score to a percentage of S; e.g. d11c 45 with S 50 gives 90.
-                    // S of zero throws here, and the caller's catch turns it into -1 or null.
-                    int tempd11c = d11c * 100 / sample.S;
+                    // Normalises the score to a percentage of S; e.g. weightedScore 45 with S 50
+                    // gives 90. S of zero throws here, and the caller's catch turns it into -1 or
+                    // null.
+                    int score = weightedScore * 100 / sample.S;
 
-                    if (tempd11c >= sample.threshold)
+                    if (score >= sample.threshold)
                         numberOfmatches++;
 
                     if (canPrint)
                     {
-                        if (tempd11c >= sample.threshold)
-                            appendText(" " + tempd11c + " ");
+                        if (score >= sample.threshold)
+                            appendText(" " + score + " ");
                         else
                             appendText("0");
                     }
                     // When block printing is off, each hit is logged with its position and score
                     // instead of the digit grid.
                     if(!canPrint)
-                        if (tempd11c >= sample.threshold)
+                        if (score >= sample.threshold)
                         {
-                            appendText("(i,j), score = " + i + " " + j + " " + tempd11c + "\n");
+                            appendText("(i,j), score = " + i + " " + j + " " + score + "\n");
                         }
                 }
                 if (canPrint)
