@@ -1,4 +1,5 @@
 using Peldador.TransApplet80.IxmeTor;
+using Peldador.TransApplet80.IxmeTorFilter;
 using Peldador.TransApplet80.IxmeTorSegment1;
 using Peldador.TransApplet80.IxmeTorSingleManualSegment;
 using Peldador.TransApplet80.ImageSignatureFilter80;
@@ -168,8 +169,8 @@ namespace ImageFinder80
             {
                 defaultXArray[i] = 0;
                 defaultYArray[i] = 0;
-                defaultWArray[i] = 200;
-                defaultHArray[i] = 200;
+                defaultWArray[i] = IxmeTorFilter.Size;
+                defaultHArray[i] = IxmeTorFilter.Size;
             }
 
             return true;
@@ -192,8 +193,8 @@ namespace ImageFinder80
             {
                 defaultXArray_OCR[i] = 0;
                 defaultYArray_OCR[i] = 0;
-                defaultWArray_OCR[i] = 200;
-                defaultHArray_OCR[i] = 200;
+                defaultWArray_OCR[i] = IxmeTorFilter.Size;
+                defaultHArray_OCR[i] = IxmeTorFilter.Size;
             }
 
             return true;

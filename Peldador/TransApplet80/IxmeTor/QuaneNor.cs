@@ -133,10 +133,10 @@ namespace Peldador.TransApplet80.IxmeTor
                 {
                     // Segment values are on a 0..200 scale on each axis. For example, x=50 on a
                     // 640-wide picture gives 50*640/200 = 160. Integer division truncates.
-                    xArray[i] = tempList[i].x * bTrain.Width / 200;
-                    yArray[i] = tempList[i].y * bTrain.Height / 200;
-                    wArray[i] = tempList[i].w * bTrain.Width / 200;
-                    hArray[i] = tempList[i].h * bTrain.Height / 200;
+                    xArray[i] = tempList[i].x * bTrain.Width / IxmeTorFilter.IxmeTorFilter.Size;
+                    yArray[i] = tempList[i].y * bTrain.Height / IxmeTorFilter.IxmeTorFilter.Size;
+                    wArray[i] = tempList[i].w * bTrain.Width / IxmeTorFilter.IxmeTorFilter.Size;
+                    hArray[i] = tempList[i].h * bTrain.Height / IxmeTorFilter.IxmeTorFilter.Size;
                     if (canPrint)
                         h80.appendText(" " + xArray[i] + " " + yArray[i] + " " + wArray[i] + " " + hArray[i] + "\n");
                 }

@@ -296,10 +296,10 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
             // The segmenter reports on a 0 to 200 scale, and this maps it back to pixels. With
             // Width 400 and getX 50, xx is 50*400/200 = 100. The multiply comes first, so integer
             // division truncates only once.
-            Int32 xx = ixmeTorSingleManualSegment_key.getX() * inputImage.Width / 200;
-            Int32 yy = ixmeTorSingleManualSegment_key.getY() * inputImage.Height / 200;
-            Int32 ww = ixmeTorSingleManualSegment_key.getW() * inputImage.Width / 200;
-            Int32 hh = ixmeTorSingleManualSegment_key.getH() * inputImage.Height / 200;
+            Int32 xx = ixmeTorSingleManualSegment_key.getX() * inputImage.Width / IxmeTorFilter.IxmeTorFilter.Size;
+            Int32 yy = ixmeTorSingleManualSegment_key.getY() * inputImage.Height / IxmeTorFilter.IxmeTorFilter.Size;
+            Int32 ww = ixmeTorSingleManualSegment_key.getW() * inputImage.Width / IxmeTorFilter.IxmeTorFilter.Size;
+            Int32 hh = ixmeTorSingleManualSegment_key.getH() * inputImage.Height / IxmeTorFilter.IxmeTorFilter.Size;
 
             appendText(xx + " " + yy + " " + ww + " " + hh + " \n");
 
@@ -328,10 +328,10 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
             if (!flag1) { appendText(ixmeTorSingleManualSegment_key.getMessage() + "\n"); return null; }
             appendText(ixmeTorSingleManualSegment_key.getMessage() + "\n");
 
-            Int32 xx = ixmeTorSingleManualSegment_key.getX() * inputImage.Width / 200;
-            Int32 yy = ixmeTorSingleManualSegment_key.getY() * inputImage.Height / 200;
-            Int32 ww = ixmeTorSingleManualSegment_key.getW() * inputImage.Width / 200;
-            Int32 hh = ixmeTorSingleManualSegment_key.getH() * inputImage.Height / 200;
+            Int32 xx = ixmeTorSingleManualSegment_key.getX() * inputImage.Width / IxmeTorFilter.IxmeTorFilter.Size;
+            Int32 yy = ixmeTorSingleManualSegment_key.getY() * inputImage.Height / IxmeTorFilter.IxmeTorFilter.Size;
+            Int32 ww = ixmeTorSingleManualSegment_key.getW() * inputImage.Width / IxmeTorFilter.IxmeTorFilter.Size;
+            Int32 hh = ixmeTorSingleManualSegment_key.getH() * inputImage.Height / IxmeTorFilter.IxmeTorFilter.Size;
 
             appendText(xx + " " + yy + " " + ww + " " + hh + " \n");
 

@@ -441,10 +441,10 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
                     // here; e.g. x = 50 on a 400-pixel-wide image gives 50 * 400 / 200 = 100.
                     // Multiplying before dividing keeps precision, and the integer division
                     // truncates.
-                    xArray[i] = tempList[i].x * bTrain.Width / 200;
-                    yArray[i] = tempList[i].y * bTrain.Height / 200;
-                    wArray[i] = tempList[i].w * bTrain.Width / 200;
-                    hArray[i] = tempList[i].h * bTrain.Height / 200;
+                    xArray[i] = tempList[i].x * bTrain.Width / IxmeTorFilter.IxmeTorFilter.Size;
+                    yArray[i] = tempList[i].y * bTrain.Height / IxmeTorFilter.IxmeTorFilter.Size;
+                    wArray[i] = tempList[i].w * bTrain.Width / IxmeTorFilter.IxmeTorFilter.Size;
+                    hArray[i] = tempList[i].h * bTrain.Height / IxmeTorFilter.IxmeTorFilter.Size;
 
                     if (canPrint)
                     {
@@ -504,10 +504,10 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
 
                 for (int i = 0; i < xLength; i++)
                 {
-                    xArray_key[i] = tempList_Key[i].x * bTrain.Width / 200;
-                    yArray_key[i] = tempList_Key[i].y * bTrain.Height / 200;
-                    wArray_key[i] = tempList_Key[i].w * bTrain.Width / 200;
-                    hArray_key[i] = tempList_Key[i].h * bTrain.Height / 200;
+                    xArray_key[i] = tempList_Key[i].x * bTrain.Width / IxmeTorFilter.IxmeTorFilter.Size;
+                    yArray_key[i] = tempList_Key[i].y * bTrain.Height / IxmeTorFilter.IxmeTorFilter.Size;
+                    wArray_key[i] = tempList_Key[i].w * bTrain.Width / IxmeTorFilter.IxmeTorFilter.Size;
+                    hArray_key[i] = tempList_Key[i].h * bTrain.Height / IxmeTorFilter.IxmeTorFilter.Size;
 
                     if (canPrint)
                     {

@@ -20,8 +20,8 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
         /// Assumed size of the filter's pixel array; the grid is read with this width, so it must
         /// match what getPixelArray returns.
         /// </summary>
-        public int W = 200;
-        public int H = 200;
+        public int W = IxmeTorFilter.IxmeTorFilter.Size;
+        public int H = IxmeTorFilter.IxmeTorFilter.Size;
         public int[] theGrayArray;
         public int[] xGrayArray;
         public int[] yGrayArray;
