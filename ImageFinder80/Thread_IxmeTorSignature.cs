@@ -60,8 +60,6 @@ namespace ImageFinder80
             f.currentRuningFlag = true;
             try
             {
-                bTrain = null;
-                aJpg = null;
                 // A Bitmap loaded from a file keeps that file open until disposed; the copy lets
                 // the file close at the end of the using block while the copy lives on.
                 using (aJpg = new Bitmap(f.textBox1.Text))
@@ -142,8 +140,6 @@ namespace ImageFinder80
             f.currentRuningFlag = true;
             try
             {
-                bTrain = null;
-                aJpg = null;
                 // The copy outlives the using block, which disposes the file-backed bitmap.
                 using (aJpg = new Bitmap(f.textBox1.Text))
                 {

@@ -705,19 +705,16 @@ namespace Peldador.TransApplet80.IxmeTor
         /// </summary>
         private int getLx()
         {
-            int h1 = 0;
             int h2 = 0;
             int h3 = 0;
 
             if (x2 < a1)
             {
-                h1 = 0;
-                return h1;
+                return 0;
             }
             if (a2 < x1)
             {
-                h1 = 0;
-                return h1;
+                return 0;
             }
 
             if (a1 >= x1)
@@ -741,19 +738,16 @@ namespace Peldador.TransApplet80.IxmeTor
         /// </summary>
         private int getLy()
         {
-            int h1 = 0;
             int h2 = 0;
             int h3 = 0;
 
             if (y2 < b1)
             {
-                h1 = 0;
-                return h1;
+                return 0;
             }
             if (b2 < y1)
             {
-                h1 = 0;
-                return h1;
+                return 0;
             }
 
             if (b1 >= y1)

@@ -52,13 +52,12 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
 
         private Int32 getLx()
         {
-            Int32 l1 = 0;
             Int32 l2 = 0;
             Int32 l3 = 0;
 
             // Boxes that only touch at an edge pass this test, but they get length 0 below.
-            if (x2 < a1) { l1 = 0; return l1; }
-            if (a2 < x1) { l1 = 0; return l1; }
+            if (x2 < a1) return 0;
+            if (a2 < x1) return 0;
 
             // The overlap runs from the larger left edge to the smaller right edge.
             if (a1 < x1) { l2 = x1; } else l2 = a1;
@@ -71,12 +70,11 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
 
         private Int32 getLy()
         {
-            Int32 l1 = 0;
             Int32 l2 = 0;
             Int32 l3 = 0;
 
-            if (y2 < b1) { l1 = 0; return l1; }
-            if (b2 < y1) { l1 = 0; return l1; }
+            if (y2 < b1) return 0;
+            if (b2 < y1) return 0;
 
             if (b1 < y1) { l2 = y1; } else l2 = b1;
             if (b2 < y2) { l3 = b2; } else l3 = y2;
