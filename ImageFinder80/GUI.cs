@@ -36,7 +36,7 @@ namespace ImageFinder80
                 var cDir = f.folderBrowserDialog1.SelectedPath;
                 f.textBox1.Text = cDir;
 
-                return searachSource2(cDir);
+                return searchSourceSubDir(cDir);
             }
             catch (Exception e)
             {
@@ -45,7 +45,7 @@ namespace ImageFinder80
             }
         }
 
-        private bool searachSource2(string cDir)
+        private bool searchSourceSubDir(string cDir)
         {
             try
             {
@@ -89,7 +89,7 @@ namespace ImageFinder80
 
                 f.textBox2.Text = cDir;
 
-                return searachSource2(cDir);
+                return searchSourceSubDir(cDir);
             }
             catch (Exception e)
             {

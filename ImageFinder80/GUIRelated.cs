@@ -241,36 +241,36 @@ namespace ImageFinder80
             canLiveStart = false;
             if (iMode == 0)
             {
-                searachSource0();
+                searchSourceDir();
             }
             else if (iMode == 1)
             {
-                searachSource1();
+                searchSourceFile();
             }
             else if (iMode == 2)
             {
-                searachSource2();
+                searchSourceSubDir();
             }
             else if (iMode == 3)
             {
-                searachSource3();
+                searchSourceFileSegment();
             }
             else if (iMode == 4)
             {
-                searachSource4();
+                searchSourceDatabase();
             }
             else if (iMode == 5)
             {
-                searachSource5();
+                searchSourceDatabaseSegment();
             }
             else if (iMode == 6)
-                searachSource6();
+                searchSourceVideoFile();
             else if (iMode == 7)
-                searachSource7();
+                searchSourceLiveVideo();
             else if (iMode == 8)
-                searachSource8();
+                searchSourceKeywords();
             else
-                searachSource0();
+                searchSourceDir();
         }
 
 
@@ -296,36 +296,36 @@ namespace ImageFinder80
             f.textBox2.Text = src;
             if (iMode == 0)
             {
-                searachSource0(src);
+                searchSourceDir(src);
             }
             else if (iMode == 1)
             {
-                searachSource1(src);
+                searchSourceFile(src);
             }
             else if (iMode == 2)
             {
-                searachSource2(src);
+                searchSourceSubDir(src);
             }
             else if (iMode == 3)
             {
-                searachSource3(src);
+                searchSourceFileSegment(src);
             }
             else if (iMode == 4)
             {
-                searachSource4();
+                searchSourceDatabase();
             }
             else if (iMode == 5)
             {
-                searachSource5();
+                searchSourceDatabaseSegment();
             }
             else if (iMode == 6)
-                searachSource6();
+                searchSourceVideoFile();
             else if (iMode == 7)
-                searachSource7();
+                searchSourceLiveVideo();
             else if (iMode == 8)
-                searachSource8();
+                searchSourceKeywords();
             else
-                searachSource0();
+                searchSourceDir();
         }
 
         /// <summary>
@@ -380,7 +380,7 @@ namespace ImageFinder80
             }
         }
         
-        private bool searachSource0()
+        private bool searchSourceDir()
         {
             try
             {
@@ -388,7 +388,7 @@ namespace ImageFinder80
                     return false;
                 string cDir = f.folderBrowserDialog1.SelectedPath;
                 f.textBox2.Text = cDir;
-                return searachSource0(cDir);
+                return searchSourceDir(cDir);
             }
             catch (Exception ex)
             {
@@ -401,7 +401,7 @@ namespace ImageFinder80
         /// Points the input module at one folder, then shows the first candidate without clearing
         /// the text area. A null path array means the module could not build a list.
         /// </summary>
-        private bool searachSource0(string cDir)
+        private bool searchSourceDir(string cDir)
         {
             try
             {
@@ -425,14 +425,14 @@ namespace ImageFinder80
 
         }
 
-        private bool searachSource1()
+        private bool searchSourceFile()
         {
             try
             {
                 if (f.openFileDialog1.ShowDialog() != DialogResult.OK)
                     return false;
                 string cFile = f.openFileDialog1.FileName;
-                return searachSource1(cFile);
+                return searchSourceFile(cFile);
             }
             catch (Exception ex)
             {
@@ -441,7 +441,7 @@ namespace ImageFinder80
             }
         }
 
-        private bool searachSource1(string cFile)
+        private bool searchSourceFile(string cFile)
         {
             try
             {
@@ -467,7 +467,7 @@ namespace ImageFinder80
 
 
 
-        private bool searachSource2()
+        private bool searchSourceSubDir()
         {
             try
             {
@@ -475,7 +475,7 @@ namespace ImageFinder80
                     return false;
                 string cDir = f.folderBrowserDialog1.SelectedPath;
                 f.textBox2.Text = cDir;
-                return searachSource2(cDir);
+                return searchSourceSubDir(cDir);
             }
             catch (Exception ex)
             {
@@ -487,7 +487,7 @@ namespace ImageFinder80
         /// <summary>
         /// Same as the folder source, but the list is built from cDir and its subfolders.
         /// </summary>
-        private bool searachSource2(string cDir)
+        private bool searchSourceSubDir(string cDir)
         {
             try
             {
@@ -512,14 +512,14 @@ namespace ImageFinder80
 
 
 
-        private bool searachSource3()
+        private bool searchSourceFileSegment()
         {
             try
             {
                 if (f.openFileDialog1.ShowDialog() != DialogResult.OK)
                     return false;
                 string cFile = f.openFileDialog1.FileName;
-                return searachSource3(cFile);
+                return searchSourceFileSegment(cFile);
             }
             catch (Exception ex)
             {
@@ -532,7 +532,7 @@ namespace ImageFinder80
         /// The chosen file lists segments. Each entry carries X, Y, W and H alongside its path, and
         /// printSource shows them.
         /// </summary>
-        private bool searachSource3(string cFile)
+        private bool searchSourceFileSegment(string cFile)
         {
             try
             {
@@ -570,7 +570,7 @@ namespace ImageFinder80
         /// through setSQL. If the dialog leaves it untouched, the last query, or "NA" on first use,
         /// is passed on.
         /// </summary>
-        private bool searachSource4()
+        private bool searchSourceDatabase()
         {
             try
             {
@@ -603,7 +603,7 @@ namespace ImageFinder80
         }
 
 
-        private bool searachSource5()
+        private bool searchSourceDatabaseSegment()
         {
             try
             {
@@ -646,7 +646,7 @@ namespace ImageFinder80
         /// rejected. Cancelling the dialog returns true here, while every other source returns
         /// false on cancel.
         /// </summary>
-        private bool searachSource6()
+        private bool searchSourceVideoFile()
         {
 
             try
@@ -690,7 +690,7 @@ namespace ImageFinder80
         /// Only prepares the live capture and enables the Live button. Capture itself starts later
         /// in Button_Live.
         /// </summary>
-        private void searachSource7()
+        private void searchSourceLiveVideo()
         {
             f.mainMenuToAPI.lv63.initialization();
             canLiveStart = true;
@@ -704,7 +704,7 @@ namespace ImageFinder80
         /// ten key columns. testKeys reads key1 to key9 using the length of key0, so all ten arrays
         /// must be at least that long.
         /// </summary>
-        private bool searachSource8()
+        private bool searchSourceKeywords()
         {
             try
             {
@@ -984,8 +984,8 @@ namespace ImageFinder80
         public bool Button_Live()
         {
             // Both canLiveStart and iMode == 7 must hold. canLiveStart is set only by
-            // searachSource7 and cleared by every Button_Source call. So the user must choose Live
-            // Video mode and then press the source button before going live.
+            // searchSourceLiveVideo and cleared by every Button_Source call. So the user must
+            // choose Live Video mode and then press the source button before going live.
             if (!canLiveStart)
             {
                 f.setText("Please set the mode to Live Video\n"
