@@ -113,7 +113,6 @@ namespace Peldador.TransApplet80.IxmeTor
             for (int i = 0; i < locallist; i++)
             {
                 string absolutePath = imageAbsolutePath[i];
-                string fileordir = basic.getDirectory(absolutePath);
                 string originalFile = basic.getFileName(absolutePath);
                 // IDs computed here are passed down, but saveSignature_1_N_Segmented works out its
                 // own ID from the path and ignores blocksID.
@@ -275,7 +274,6 @@ namespace Peldador.TransApplet80.IxmeTor
             // never lives alongside scan progress.
             h80.setText("");
 
-            sb = null;
             // The buffer is rebuilt on every run and save writes whatever it holds. Calling save
             // before this method has run uses a null sb; the catch block turns that into a false
             // return.
@@ -302,7 +300,6 @@ namespace Peldador.TransApplet80.IxmeTor
                 h80.appendText(bTargetPath + "\t" + blocksX[i] + "\t" + blocksY[i] + "\t" + blocksW[i] + "\t" + blocksH[i] + "\n");
 
 
-                this.aJpg = null;
                 // The bitmap is copied into bTrain before the using block disposes aJpg, so the
                 // signature filter works on a copy and not on the source image; the copy of the
                 // image before is disposed first. aJpg is left disposed after the loop and must
