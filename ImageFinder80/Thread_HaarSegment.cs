@@ -18,7 +18,7 @@ namespace ImageFinder80
         public bool completed;
         Bitmap b1 = null;
         Bitmap b2 = null;
-        Peldador.TransApplet80.HarrSegment.HarrSegment smallSegment;
+        Peldador.TransApplet80.HarrSegment.HarrSegment haarSegment;
         string[] imageAbsoultePath = null;
         int matchingCode = -1;
         
@@ -53,7 +53,7 @@ namespace ImageFinder80
             completed = false;
             // One HarrSegment per thread object, writing its messages to richTextBox1, so its
             // state is reused across start11 and start_1N runs on the same object.
-            smallSegment = new Peldador.TransApplet80.HarrSegment.HarrSegment(f1.richTextBox1);
+            haarSegment = new Peldador.TransApplet80.HarrSegment.HarrSegment(f1.richTextBox1);
         }
 
 
@@ -68,14 +68,13 @@ namespace ImageFinder80
            
          
             
-            smallSegment.setImageSignatureFilter(f.mainMenuToAPI.script.signatureFilter);
-            smallSegment.setNeuralFilter(f.mainMenuToAPI.script.neuralFilter);
+            haarSegment.setImageSignatureFilter(f.mainMenuToAPI.script.signatureFilter);
+            haarSegment.setNeuralFilter(f.mainMenuToAPI.script.neuralFilter);
 
-            f.gui.theAbsoluete.Trim();
             string theName = f.gui.theName;
             string thePath = f.gui.thePath;
 
-            f.mainMenuToAPI.script.results_1N = smallSegment.match11(b1, b2, theName, thePath, theName, f.pictureBox4);
+            f.mainMenuToAPI.script.results_1N = haarSegment.match11(b1, b2, theName, thePath, theName, f.pictureBox4);
 
             if (f.mainMenuToAPI.script.results_1N == null)
             {
@@ -120,13 +119,12 @@ namespace ImageFinder80
                 completed = false;
                
 
-                smallSegment.setImageSignatureFilter(f.mainMenuToAPI.script.signatureFilter);
-                smallSegment.setNeuralFilter(f.mainMenuToAPI.script.neuralFilter);
+                haarSegment.setImageSignatureFilter(f.mainMenuToAPI.script.signatureFilter);
+                haarSegment.setNeuralFilter(f.mainMenuToAPI.script.neuralFilter);
 
                 Results_1N r80 = null;
               
 
-                f.mainMenuToAPI.script.results_1N = null;
                 // Starts an empty collector so that matches from an earlier search are not mixed
                 // in.
                 f.mainMenuToAPI.script.results_1N = new Results_1N(f.richTextBox1);
@@ -152,7 +150,7 @@ namespace ImageFinder80
                         // once matched.
                         b2 = (Bitmap)Bitmap.FromFile(imagePath1);
 
-                        r80 = smallSegment.match11(b1, b2, imageName1, imageNameDir1, imageName1, f.pictureBox4);
+                        r80 = haarSegment.match11(b1, b2, imageName1, imageNameDir1, imageName1, f.pictureBox4);
                         b2.Dispose();
 
                         if (r80 == null)

@@ -88,7 +88,6 @@ namespace ImageFinder80
 
             // Trim returns a new string that is discarded here, so theAbsoluete itself is left
             // unchanged.
-            f.gui.theAbsoluete.Trim();
             string theName = f.gui.theName;
             string thePath = f.gui.thePath;
 
@@ -152,7 +151,6 @@ namespace ImageFinder80
             f.mainMenuToAPI.script.smallSegment.setImageSignatureFilter(f.mainMenuToAPI.script.signatureFilter);
             f.mainMenuToAPI.script.smallSegment.setBioFilter(f.mainMenuToAPI.script.bioFilter);
 
-            f.gui.theAbsoluete.Trim();
             string theName = f.gui.theName;
             string thePath = f.gui.thePath;
 
@@ -201,7 +199,6 @@ namespace ImageFinder80
                 f.mainMenuToAPI.script.smallSegment.setUnsupervisedFilter(f.mainMenuToAPI.script.unsupervisedFilter);
 
 
-                f.gui.theAbsoluete.Trim();
                 string theName = f.gui.theName;
                 string thePath = f.gui.thePath;
 
