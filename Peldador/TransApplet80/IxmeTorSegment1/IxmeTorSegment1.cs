@@ -310,7 +310,7 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
         }
 
         public Bitmap getImageSegment(Bitmap inputImage, Int32 x1, Int32 y1, Int32 x2, Int32 y2, Int32 x_increment, Int32 y_increment,
-            Int32 Window_W, Int32 intwindow_H)
+            Int32 Window_W, Int32 Window_H)
         {
             Boolean flag1 = false;
             flag1 = ixmeTorSingleManualSegment_key.setImage(inputImage);
@@ -323,7 +323,7 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
             // Same as the one-argument form, except that the search window and steps come from the
             // caller.
             flag1 = ixmeTorSingleManualSegment_key.process(
-                x1, y1, x2, y2, x_increment, y_increment, Window_W, intwindow_H
+                x1, y1, x2, y2, x_increment, y_increment, Window_W, Window_H
                 );
             if (!flag1) { appendText(ixmeTorSingleManualSegment_key.getMessage() + "\n"); return null; }
             appendText(ixmeTorSingleManualSegment_key.getMessage() + "\n");
@@ -431,10 +431,10 @@ namespace Peldador.TransApplet80.IxmeTorSegment1
 
 
         public Bitmap getImageSegment(Bitmap inputImage, Int32 x1, Int32 y1, Int32 x2, Int32 y2, Int32 x_increment, Int32 y_increment,
-            Int32 Window_W, Int32 intwindow_H)
+            Int32 Window_W, Int32 Window_H)
         {
             return hLayer.getImageSegment(inputImage, x1, y1, x2, y2, x_increment, y_increment,
-                Window_W, intwindow_H);
+                Window_W, Window_H);
         }
 
         public Bitmap getCroppedImage(Int32 xStart, Int32 yStart, Int32 xLength, Int32 yLength, Bitmap bKey)

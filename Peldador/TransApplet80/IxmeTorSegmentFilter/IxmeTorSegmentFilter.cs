@@ -114,9 +114,9 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
             message = ixmeTorSegmentFilterSetImage.message;
             return result;
         }
-        public bool setImage(System.Drawing.Bitmap imageName)
+        public bool setImage(System.Drawing.Bitmap image)
         {
-            bool result = ixmeTorSegmentFilterSetImage.setImage(imageName);
+            bool result = ixmeTorSegmentFilterSetImage.setImage(image);
             message = ixmeTorSegmentFilterSetImage.message;
             return result;
         }
@@ -177,12 +177,12 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
         /// end coordinates; e.g. Window_W 640 with x2 600 gives x2_cut 40. Only the smaller of the
         /// two increments is kept because the scan uses one step for both axes.
         /// </summary>
-        public List<XYScore> match11_List(int x1, int y1, int x2, int y2, int x_increment, int y_increment, int Window_W, int intwindow_H)
+        public List<XYScore> match11_List(int x1, int y1, int x2, int y2, int x_increment, int y_increment, int Window_W, int Window_H)
         {
             ixmeTorSegmentFilterMatch.x1_cut = x1;
             ixmeTorSegmentFilterMatch.x2_cut = Window_W - x2;
             ixmeTorSegmentFilterMatch.y1_cut = y1;
-            ixmeTorSegmentFilterMatch.y2_cut = intwindow_H - y2;
+            ixmeTorSegmentFilterMatch.y2_cut = Window_H - y2;
             ixmeTorSegmentFilterMatch.increament = Math.Min(x_increment, y_increment);
             return match11_List();
         }
@@ -260,9 +260,9 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
             return myLayer.setImage(fileName);
         }
 
-        public bool setImage(System.Drawing.Bitmap imageName)
+        public bool setImage(System.Drawing.Bitmap image)
         {
-            return myLayer.setImage(imageName);
+            return myLayer.setImage(image);
         }
 
         public System.Drawing.Bitmap getProcessedImage()
@@ -289,9 +289,9 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
         {
             return myLayer.match11();
         }
-        public List<XYScore> match11_List(int x1, int y1, int x2, int y2, int x_increment, int y_increment, int Window_W, int intwindow_H)
+        public List<XYScore> match11_List(int x1, int y1, int x2, int y2, int x_increment, int y_increment, int Window_W, int Window_H)
         {
-            return myLayer.match11_List( x1,  y1,  x2,  y2,  x_increment,  y_increment,  Window_W,  intwindow_H);
+            return myLayer.match11_List( x1,  y1,  x2,  y2,  x_increment,  y_increment,  Window_W,  Window_H);
         }
          public List<XYScore> match11_List()
         {

@@ -78,10 +78,10 @@ namespace Peldador.TransApplet80.IxmeTorSegmentFilter
         /// Order matters: process must succeed before the arrays are read, and binarising must
         /// happen before imagePattern is built from theBinaryArray.
         /// </summary>
-        public bool setImage(Bitmap imageName)
+        public bool setImage(Bitmap image)
         {
             try {
-                ixmeTorFilter.setImage(imageName);
+                ixmeTorFilter.setImage(image);
                 if (!ixmeTorFilter.process()) {
                     appendText("Invalid key image !");
                     return false;

@@ -51,9 +51,9 @@ namespace Peldador.TransApplet80.IxmeTorSingleManualSegment
             return b_setImage;
         }
 
-        public bool setImage(Bitmap imageName)
+        public bool setImage(Bitmap image)
         {
-            b_setImage = ixmeTorSegmentFilter.setImage(imageName);
+            b_setImage = ixmeTorSegmentFilter.setImage(image);
             message = ixmeTorSegmentFilter.getMessage();
 
             if (!b_setImage) return false;
@@ -170,10 +170,10 @@ namespace Peldador.TransApplet80.IxmeTorSingleManualSegment
        
         /// <summary>
         /// This overload scans only the window from (x1,y1) to (x2,y2), stepping by x_increment and
-        /// y_increment with regions of Window_W by intwindow_H. Its checks and max-score selection
+        /// y_increment with regions of Window_W by Window_H. Its checks and max-score selection
         /// are the same as in process().
         /// </summary>
-        public bool process(int x1, int y1, int x2, int y2, int x_increment, int y_increment, int Window_W, int intwindow_H)
+        public bool process(int x1, int y1, int x2, int y2, int x_increment, int y_increment, int Window_W, int Window_H)
         {
             message = "Processing ... ";
 
@@ -191,7 +191,7 @@ namespace Peldador.TransApplet80.IxmeTorSingleManualSegment
             }
 
             resultsList = null;
-            resultsList = ixmeTorSegmentFilter.match11_List(x1, y1, x2, y2, x_increment, y_increment, Window_W, intwindow_H); // XYScore
+            resultsList = ixmeTorSegmentFilter.match11_List(x1, y1, x2, y2, x_increment, y_increment, Window_W, Window_H); // XYScore
             message = ixmeTorSegmentFilter.getMessage();
 
             if (resultsList == null)
