@@ -1,5 +1,3 @@
-using System;
-
 namespace ImageFinder80
 {
     /// <summary>
@@ -11,14 +9,7 @@ namespace ImageFinder80
 
         public MainMenuToAPI_NeuralNet2(Form1 f1)
         {
-            try
-            {
-                this.f = f1;
-            }
-            catch (Exception e)
-            {
-                f.setText(e.ToString() + "\n");
-            }
+            this.f = f1;
         }
 
 

@@ -75,9 +75,9 @@ namespace ImageFinder80
             }
             // The text of textBox1 is written to c1.txt in the data folder, the same path the
             // matching engine was given as its C1 file.
-            string a1string = f.textBox1.Text;
-            string a1file = f.dataDir + "c1.txt";
-            f.mainMenuToAPI.createFileNN(a1string, a1file);
+            string c1_text = f.textBox1.Text;
+            string c1_path = f.dataDir + "c1.txt";
+            f.mainMenuToAPI.createFileNN(c1_text, c1_path);
 
             bool gui_output = f.mainMenuToAPI.outputResults();
             if (!gui_output) {
