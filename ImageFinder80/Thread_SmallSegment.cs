@@ -86,8 +86,6 @@ namespace ImageFinder80
             f.mainMenuToAPI.script.smallSegment.setImageSignatureFilter(f.mainMenuToAPI.script.signatureFilter);
             f.mainMenuToAPI.script.smallSegment.setNeuralFilter(f.mainMenuToAPI.script.neuralFilter);
 
-            // Trim returns a new string that is discarded here, so theAbsoluete itself is left
-            // unchanged.
             string theName = f.gui.theName;
             string thePath = f.gui.thePath;
 
