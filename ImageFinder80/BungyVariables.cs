@@ -2,8 +2,6 @@ using Peldador.TransApplet80.IxmeTor;
 using Peldador.TransApplet80.IxmeTorFilter;
 using Peldador.TransApplet80.IxmeTorSegment1;
 using Peldador.TransApplet80.IxmeTorSingleManualSegment;
-using Peldador.TransApplet80.ImageSignatureFilter80;
-using Peldador.TransApplet80.NeuralFilter80;
 using System;
 using System.IO;
 

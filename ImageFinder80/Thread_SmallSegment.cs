@@ -1,7 +1,6 @@
 using System;
 using Peldador.TransApplet80.Results_1N80;
 using Peldador.TransApplet80.ImageSignature80;
-using Peldador.TransApplet80.ImageSignatureFilter80;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
